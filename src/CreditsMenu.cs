@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class CreditsMenu : Menu 
+{
+    void Awake()
+    {
+        ProgressManager.Instance.FadeIn(null, 0.3f);
+        Localization.Instance.ChangeLanguage(ProgressManager.Instance.LanguageID);
+    }
+
+	//action
+	public void OnBackButtonPressed()
+	{
+        ProgressManager.Instance.SelectLevel(Level.Menu, LevelStage.Intro);
+        ProgressManager.Instance.LoadNextStage();
+	}
+}

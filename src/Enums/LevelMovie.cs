@@ -1,0 +1,9 @@
+namespace Enums
+{
+public enum LevelMovie
+{
+	Intro = 0,
+	Finisher = 1,
+	Outro = 2,
+}
+}

@@ -1,0 +1,8 @@
+namespace Enums
+{
+public enum NoteColor
+{
+	Black,
+	White
+}
+}

@@ -1,0 +1,8 @@
+namespace Enums
+{
+public enum NoteSlideDirection
+{
+	Left,
+	Right
+}
+}

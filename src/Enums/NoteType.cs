@@ -1,0 +1,9 @@
+namespace Enums
+{
+public enum NoteType
+{
+	Normal,
+	Long,
+	Slide
+}
+}

@@ -1,0 +1,9 @@
+namespace Enums
+{
+public enum Peer
+{
+	None,
+	Server,
+	Client
+}
+}

@@ -1,0 +1,9 @@
+namespace Enums
+{
+public enum ScoreZone
+{
+	Good,
+	Excellent,
+	Perfect
+}
+}

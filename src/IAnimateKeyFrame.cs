@@ -1,0 +1,10 @@
+public interface IAnimateKeyFrame
+{
+	void Start();
+
+	void Stop();
+
+	bool Update();
+
+	int GetId();
+}

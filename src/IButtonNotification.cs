@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IButtonNotification
+{
+	void OnButtonMoved(float delta);
+}

@@ -1,0 +1,9 @@
+public enum InputPhase
+{
+	InputBegan,
+	InputEnded,
+	InputFocusOn,
+	InputFocusOff,
+	FocusOn,
+	FocusOff
+}

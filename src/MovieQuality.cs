@@ -1,0 +1,5 @@
+public enum MovieQuality
+{
+	Low,
+	High
+}

@@ -1,0 +1,5 @@
+public enum SaveGameOperation
+{
+	Read,
+	Write
+}

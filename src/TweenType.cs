@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum TweenType
+{
+	TweenPosition,
+	TweenRotation,
+	TweenAlpha
+}
