@@ -1,5 +1,6 @@
 public enum InputPhase
 {
+	None,
 	InputBegan,
 	InputEnded,
 	InputFocusOn,

@@ -476,7 +476,7 @@ public class NoteEmitter : MonoBehaviour
 
     public void CheatFinish(float adventage)
     {
-    if (GameGUI.Instance.gameState == GameState.Play)
+    if (GameGUI.Instance.gameState == GameState.Game)
     {
       Debug.Log("FINISHED " + adventage);
       if (musicAudioSource.isPlaying)

@@ -117,6 +117,7 @@ public class ProgressManager : MonoBehaviour
         }
         else
         {
+            CheckDeveloper();
             instance = this;
             DontDestroyOnLoad(this);
 
@@ -337,6 +338,7 @@ public class ProgressManager : MonoBehaviour
         {
             currentStage = LevelStage.Versus;
         }
+        else if (currentStage == LevelStage.Versus) currentStage = LevelStage.Level;
         else if (currentStage == LevelStage.Outro && currentLevel < Level.Poland)
         {
             currentStage = LevelStage.Globe;

@@ -5,7 +5,6 @@
  * after snapping it to the end value.
  */
 using UnityEngine;
-using DarkTonic.MasterAudio;
 
 public class TimeScaleKeyFrame : IAnimateKeyFrame {
     public int Id;

@@ -1,0 +1,11 @@
+/*
+ * Easing curves; the order matches Animate.FloatDelegates.
+ */
+public enum Ease
+{
+	Linear,
+	EaseInQuad,
+	EaseOutQuad,
+	EaseInOutSine,
+	EaseOutElastic
+}

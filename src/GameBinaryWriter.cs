@@ -1,0 +1,8 @@
+using System.IO;
+
+public class GameBinaryWriter : BinaryWriter
+{
+	public GameBinaryWriter(Stream stream) : base(stream)
+	{
+	}
+}

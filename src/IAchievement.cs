@@ -1,0 +1,6 @@
+public interface IAchievement
+{
+	AchievementID Id { get; }
+
+	float Progress { get; }
+}

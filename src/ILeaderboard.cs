@@ -1,0 +1,6 @@
+public interface ILeaderboard
+{
+	LeaderboardID Id { get; }
+
+	int Score { get; }
+}

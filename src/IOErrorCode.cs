@@ -1,0 +1,7 @@
+public enum IOErrorCode
+{
+	SUCCESS,
+	DONT_EXISTS,
+	ERROR_READ,
+	ERROR_WRITE
+}

@@ -1,0 +1,6 @@
+/*
+ * Extra information for IPlatform.OpenURL; subclasses say what to open instead of a plain URL.
+ */
+public class OpenURLParameters
+{
+}

@@ -1,0 +1,235 @@
+// Stand-in for the Unity player: registers the game's scenes and prefabs, loads "00_Preloader"
+// and runs frames, driven by commands read from standard input (see README).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		Start(args);
+		string line;
+		while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
+		{
+			try
+			{
+				Run(line);
+			}
+			catch (Exception e) when (e is FormatException || e is ArgumentException)
+			{
+				Console.WriteLine("? " + e.Message);
+			}
+		}
+		return 0;
+	}
+
+	// Sets the host up from the command line and loads the first scene.
+	public static void Start(string[] args)
+	{
+		Host.Reset();
+		Host.PersistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".piano-game");
+		for (int i = 0; i < args.Length; i++)
+		{
+			if (args[i] == "--data" && i + 1 < args.Length)
+				Host.PersistentDataPath = Path.GetFullPath(args[++i]);
+			else if (args[i] == "--resources" && i + 1 < args.Length)
+				Host.ResourcesPath = Path.GetFullPath(args[++i]);
+			else if (args[i] == "--lang" && i + 1 < args.Length)
+				Host.SystemLanguage = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), args[++i], true);
+		}
+		Directory.CreateDirectory(Host.PersistentDataPath);
+		MenuScenes.Register();
+		RegisterStages();
+		Host.LoadFirstScene("00_Preloader");
+	}
+
+	// Every level and movie scene name that ProgressManager makes.
+	static void RegisterStages()
+	{
+		var names = new ProgressManager();
+		for (Level level = Level.Austria; level <= Level.GameIntro; level++)
+		{
+			if (level > Level.Boss && level != Level.GameIntro)
+				continue;
+			for (LevelStage stage = LevelStage.Intro; stage <= LevelStage.Outro; stage++)
+			{
+				names.SelectLevel(level, stage);
+				string name = names.GetSceneName();
+				if (stage == LevelStage.Level && level != Level.GameIntro)
+					LevelScenes.Register(name, level);
+				else if (stage != LevelStage.Level)
+					MovieScenes.Register(name, stage == LevelStage.Finisher);
+			}
+		}
+	}
+
+	public static void Frames(int count)
+	{
+		for (int i = 0; i < count && !Host.QuitRequested; i++)
+			Host.Step();
+	}
+
+	// Runs one command; see the README for the list.
+	public static void Run(string line)
+	{
+		string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0)
+			return;
+		string arg = words.Length > 1 ? words[1].Trim() : "";
+		switch (words[0])
+		{
+			case "wait":
+				Frames((int)Math.Round(float.Parse(arg, CultureInfo.InvariantCulture) / Host.FrameTime));
+				break;
+			case "click":
+				if (PointerOver(arg))
+				{
+					Input.SetMouseButton(0, true);
+					Frames(1);
+					Input.SetMouseButton(0, false);
+					Frames(1);
+				}
+				break;
+			case "drag":
+				Drag(arg);
+				break;
+			case "key":
+				Input.SetKey(Key(arg), true);
+				Frames(1);
+				Input.SetKey(Key(arg), false);
+				Frames(1);
+				break;
+			case "hold":
+				Input.SetKey(Key(arg), true);
+				Frames(1);
+				break;
+			case "release":
+				Input.SetKey(Key(arg), false);
+				Frames(1);
+				break;
+			case "type":
+				foreach (char c in arg)
+				{
+					Input.inputString = c.ToString();
+					Frames(1);
+				}
+				break;
+			case "gui":
+				Gui(arg);
+				break;
+			case "pause":
+			case "resume":
+				Host.Broadcast("OnApplicationPause", words[0] == "pause");
+				Frames(1);
+				break;
+			case "look":
+				Look();
+				break;
+			case "quit":
+				Host.Quit();
+				break;
+			default:
+				Console.WriteLine("? unknown command: " + words[0]);
+				break;
+		}
+	}
+
+	static KeyCode Key(string name)
+	{
+		return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+	}
+
+	static void Gui(string arg)
+	{
+		int index = 0;
+		int space = arg.LastIndexOf(' ');
+		if (space > 0 && int.TryParse(arg.Substring(space + 1), out index))
+			arg = arg.Substring(0, space);
+		else
+			index = 0;
+		if (arg.StartsWith("{"))
+			GUI.Type(index, arg.Trim('{', '}'));
+		else
+			GUI.Press(arg, index);
+		Frames(1);
+	}
+
+	// Puts the mouse over the active object of that name, as seen by the camera that can click it.
+	static bool PointerOver(string name)
+	{
+		GameObject target = null;
+		foreach (Collider c in UnityEngine.Object.FindObjectsOfType<Collider>())
+			if (c.gameObject.name == name && c.enabled)
+				target = c.gameObject;
+		if (target == null)
+		{
+			Console.WriteLine("? no active clickable object " + name);
+			return false;
+		}
+		TraceCollider trace = TraceCollider.Instance;
+		Camera cam = trace != null && trace.cameras != null && trace.cameras.Length > 0 ? trace.cameras[0].camera : Camera.main;
+		if (trace != null && trace.cameras != null)
+			foreach (CameraData data in trace.cameras)
+				if (data.camera != null && data.camera.enabled)
+					cam = data.camera;
+		Vector3 p = cam.WorldToScreenPoint(target.transform.TransformPoint(target.collider.center));
+		if (p.x < 0f || p.y < 0f || p.x > Screen.width || p.y > Screen.height)
+		{
+			Console.WriteLine("? " + name + " is off the screen");
+			return false;
+		}
+		Input.mousePosition = new Vector3(p.x, p.y, 0f);
+		return true;
+	}
+
+	static void Drag(string arg)
+	{
+		string[] parts = arg.Split(' ');
+		float dx = parts.Length > 1 ? float.Parse(parts[1], CultureInfo.InvariantCulture) : 0f;
+		if (!PointerOver(parts[0]))
+			return;
+		Input.SetMouseButton(0, true);
+		Frames(1);
+		const int steps = 6;
+		for (int i = 0; i < steps; i++)
+		{
+			Input.mousePosition += new Vector3(dx / steps, 0f, 0f);
+			Frames(1);
+		}
+		Input.SetMouseButton(0, false);
+		Frames(1);
+	}
+
+	// The loaded scene, then each active object that shows something, then the GUI drawn.
+	public static void Look()
+	{
+		Console.WriteLine("scene " + Application.loadedLevelName);
+		var lines = new List<string>();
+		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
+		{
+			SpriteText text = go.GetComponent<SpriteText>();
+			Renderer r = go.renderer;
+			bool clickable = go.GetComponent<BroadcastCollider>() != null && go.collider != null && go.collider.enabled;
+			bool shown = r != null && r.enabled;
+			if (!shown && !clickable && text == null)
+				continue;
+			if (go.transform.lossyScale.sqrMagnitude < 1e-4f)
+				continue;
+			string line = "  " + (go.transform.parent != null ? go.transform.parent.name + "/" : "") + go.name;
+			if (text != null && shown && !string.IsNullOrEmpty(text.Text))
+				line += " \"" + text.Text.Replace("\n", " / ") + "\"";
+			if (shown && r.sharedMaterial != null && r.sharedMaterial.color.a < 0.99f)
+				line += " (alpha " + Mathf.Max(r.sharedMaterial.color.a, 0f).ToString("0.00", CultureInfo.InvariantCulture) + ")";
+			if (clickable)
+				line += " [click]";
+			lines.Add(line);
+		}
+		foreach (string l in lines)
+			Console.WriteLine(l);
+		foreach (var drawn in Host.GuiDrawn)
+			Console.WriteLine("  gui " + drawn.Value);
+	}
+}
