@@ -66,6 +66,7 @@ public class GameGUI : MonoBehaviour
 
 	void Start()
 	{
+		ProgressManager.Instance.FadeIn(null, ProgressManager.FAST_FADE);
 		RecalcAdvantageCheats();
 		Piano.KeyPressedCorrectly += Piano_KeyPressedCorrectly;
 		Piano.KeyPressedIncorrectly += Piano_KeyPressedIncorrectly;

@@ -218,6 +218,12 @@ public static class Program
 				continue;
 			if (go.transform.lossyScale.sqrMagnitude < 1e-4f)
 				continue;
+			// A note shows while it is in use, its body and letter along with it.
+			Note note = null;
+			for (Transform t = go.transform; t != null && note == null; t = t.parent)
+				note = t.GetComponent<Note>();
+			if (note != null && (!note.InUse || note.gameObject != go && text == null))
+				continue;
 			string line = "  " + (go.transform.parent != null ? go.transform.parent.name + "/" : "") + go.name;
 			if (text != null && shown && !string.IsNullOrEmpty(text.Text))
 				line += " \"" + text.Text.Replace("\n", " / ") + "\"";

@@ -35,8 +35,8 @@ namespace UnityEngine
 
 		public void AddEvent(AnimationEvent evt)
 		{
-			m_Events.Add(evt);
-			m_Events.Sort((a, b) => a.time.CompareTo(b.time));
+			int i = m_Events.FindLastIndex(e => e.time <= evt.time);
+			m_Events.Insert(i + 1, evt);
 		}
 	}
 
