@@ -306,7 +306,8 @@ public class CutsceneController : MonoBehaviour
 
     /// <summary>
     /// Hides the old take, makes nextTake current at full opacity and adds the length stored at
-    /// blend start to globalTime. Wrapping to take 0 resets both timers.
+    /// blend start less the 0.2 s blend to globalTime, as NextTake does, since the next take began
+    /// with the blend. Wrapping to take 0 resets both timers.
     /// </summary>
     void _NextTake() {
             Deactivate(currentTake);
@@ -315,7 +316,7 @@ public class CutsceneController : MonoBehaviour
                 takes[currentTake].materials[i].color = clr_white;
             }
             
-            globalTime += lastStateLen;
+            globalTime += lastStateLen - 0.2f;
             if (DebuggerLog.Cutscene) {
                 Debug.Log("TOTAL " + totalTime + ", GLOBAL " + globalTime);
                 Debug.Log("DIFF " + (globalTime - totalTime) + " SND " + (globalTime - musicAudio.time));

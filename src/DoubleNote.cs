@@ -80,7 +80,8 @@ public class DoubleNote : Note
 		if (!inUse)
 			return;
 		base.ExitKey();
-		if (pianoInstance.keys[path + 1].RemoveNote(this))
-			scoreEmitterInstance.ResetMultiplier();
+		// Presses out of the window may have taken it off its keys already; it still passed uncaught.
+		pianoInstance.keys[path + 1].RemoveNote(this);
+		scoreEmitterInstance.ResetMultiplier();
 	}
 }

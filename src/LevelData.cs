@@ -67,7 +67,7 @@ public class LevelData
 	public bool SetScore(Difficulty difficulty, bool finished, int score, int starsCount)
 	{
 		bool isBest = results[(int)difficulty].score < score || (finished && !results[(int)difficulty].finished);
-		results[(int)difficulty].finished = finished;
+		results[(int)difficulty].finished |= finished;
 		// Save results for user accomplishments
 		
 		if (results[(int)difficulty].score >= score)

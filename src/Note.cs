@@ -133,8 +133,9 @@ public class Note : MonoBehaviour
 		if (!inUse)
 			return false;
 
+		if (noteState != NoteState.Catch)
+			NoteEmitter.gameUIInstance.IncreaseCaughtNoteAmount();
 		noteState = NoteState.Catch;
-		NoteEmitter.gameUIInstance.IncreaseCaughtNoteAmount();
 		parentAnimation.Stop();
 		noteAnimation.CrossFade(fastRotation, 0.2f);
 		return true;
@@ -197,6 +198,7 @@ public class Note : MonoBehaviour
 			return;
 		
 		lanceFlareComponent.brightness = 0;
+		GameGUI.Instance.ResetAllPerfect();
 		
 		if (pianoInstance.keys[path].RemoveNote(this))
 			scoreEmitterInstance.ResetMultiplier();

@@ -99,7 +99,7 @@ static class MenuScenes
 		main.buySoundtrackButton = Labelled("buySoundtrackButton", main, main, "OnBuySoundtrack", "Soundtrack").gameObject;
 		main.frederic1Button = Labelled("frederic1Button", main, main, "OnBuyFrederic", "Buy the first game").gameObject;
 		Labelled("FEButton", main, main, "OnFEButton", "More games");
-		main.leaderBoardSprite = Kit.Renderer<SpriteRenderer>("leaderBoardSprite", main).gameObject;
+		main.leaderBoardSprite = Kit.Renderer<SpriteRenderer>("leaderBoardSprite", main.leaderboardButton.transform).gameObject;
 		main.langObject = Kit.Renderer<SpriteRenderer>("langObject", main);
 		main.languages = Kit.Array(9, i => new Sprite { name = "flag_" + i });
 

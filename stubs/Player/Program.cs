@@ -31,6 +31,8 @@ public static class Program
 	{
 		Host.Reset();
 		Host.PersistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".piano-game");
+		Host.ResourcesPath = null;
+		Host.SystemLanguage = SystemLanguage.English;
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--data" && i + 1 < args.Length)
@@ -66,10 +68,18 @@ public static class Program
 		}
 	}
 
+	// Runs frames. A real frame lasts long enough for the prefs thread to write its small file, so
+	// the Player lets a save started in a frame end before the next one.
 	public static void Frames(int count)
 	{
 		for (int i = 0; i < count && !Host.QuitRequested; i++)
+		{
 			Host.Step();
+			ProgressManager pm = UnityEngine.Object.FindObjectOfType<ProgressManager>();
+			SaveGameData save = pm != null ? pm.CurrentSaveGameOperation : null;
+			while (save != null && save.IsWorking)
+				System.Threading.Thread.Sleep(1);
+		}
 	}
 
 	// Runs one command; see the README for the list.
