@@ -1,5 +1,6 @@
 /*
- * Switches for the debug output of each part of the game; all off unless a developer turns them on.
+ * Switches for the debug output of each part of the game. Only the texture list is on, as the
+ * developer key F5 shows it.
  */
 public static class DebuggerLog
 {
@@ -9,7 +10,7 @@ public static class DebuggerLog
 	public static bool Progress = false;
 	public static bool Loading = false;
 	public static bool Fade = false;
-	public static bool TextureLoader = false;
+	public static bool TextureLoader = true;
 	public static bool Cutscene = false;
 	public static bool Localization = false;
 }

@@ -1363,7 +1363,7 @@ public class ProgressManager : MonoBehaviour
             return;
         }
         
-        float scale = 4.0f;
+        float scale = 16.0f;
         float xPos = 0.0f;
         
         if (cameras[0].aspect > ASPECT_MAX)

@@ -38,7 +38,8 @@ static class LevelScenes
 		Kit.NewScene();
 		Kit.MainCamera();
 		GameObject specialRoot = Kit.Obj("SpecialCameraRoot");
-		Kit.Add<Camera>("SpecialCamera", specialRoot).tag = "SpecialCamera";
+		Camera special = Kit.Add<Camera>("SpecialCamera", specialRoot);
+		special.tag = "SpecialCamera";
 
 		Scene scene = Kit.Add<Scene>("Scene");
 		AnimationClip[] chart = Chart(name);
@@ -59,6 +60,9 @@ static class LevelScenes
 		emitter.notePaths = Kit.Array(7, i => Path(i, graphics));
 		emitter.figure1 = Figure<BaseFigure>("Frederic", graphics);
 		emitter.figure2 = Opponent(level, graphics);
+		LookAtCamera labels = Kit.Add<LookAtCamera>("FigureLabels", graphics);
+		labels.cam = special.transform;
+		labels.objectArray = new[] { Kit.Text("FredericName", labels, "Frederic").transform, Kit.Text("OpponentName", labels, level.ToString()).transform };
 		emitter.specialBackgroungs = new Special[0];
 		emitter.maxScoreValue = new[] { 3500, 3500, 3500, 3500 };
 		GameObject notes = Kit.Obj("Notes", graphics);
@@ -94,6 +98,10 @@ static class LevelScenes
 		GameGUI gui = Kit.Add<GameGUI>("GameGUI");
 		gui.scoreText = Kit.Text("Score", gui, "0");
 		gui.scoreText.gameObject.AddComponent<EdgeSnap>();
+		AspectAlign bar = Kit.Renderer<SpriteRenderer>("AdvantageBar", gui).gameObject.AddComponent<AspectAlign>();
+		bar.scaled = true;
+		bar.maxScale = new Vector3(1.2f, 1f, 1f);
+		bar.screenEdgeAlign = AspectAlign.AlignTypes.LeftEdge;
 		gui.statisticsRoot = Kit.Obj("Statistics", gui);
 		gui.statisticsScoreText = Kit.Text("StatisticsScore", gui.statisticsRoot.transform);
 		gui.statisticsNotesText = Kit.Text("StatisticsNotes", gui.statisticsRoot.transform);

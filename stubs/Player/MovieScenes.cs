@@ -41,6 +41,22 @@ static class MovieScenes
 			return new Take(root, anim, state, TakeLength, receiver, cam, new[] { shot.sharedMaterial });
 		});
 		ctrl.subtitles = Subtitles(ctrl, main);
+		if (name == "Globus")
+			Globe(ctrl.takes[0]);
+	}
+
+	// The globe: pins that face the camera, and the route a flight draws behind it.
+	static void Globe(Take take)
+	{
+		take.cam.transform.rotation = Quaternion.Euler(20f, 30f, 0f);
+		LookAtGlobeCamera pins = Kit.Add<LookAtGlobeCamera>("Pins", take.root);
+		pins.cam = take.cam.transform;
+		pins.objectArray = Kit.Array(2, i => Kit.Renderer<SpriteRenderer>("Pin_" + i, pins).transform);
+		LRend route = Kit.Add<LRend>("Route", take.root);
+		route.lookAtObj = Kit.Obj("Globe", take.root).transform;
+		route.example = Kit.Renderer<MeshRenderer>("Segment", Kit.Obj("Templates", take.root, false).transform).gameObject;
+		route.lineSegmentContainer = Kit.Obj("RouteSegments", take.root);
+		route.gameObject.AddComponent<Flight>().velocity = new Vector3(0.4f, 0.2f, 0f);
 	}
 
 	static Subtitles Subtitles(CutsceneController ctrl, Camera cam)
@@ -62,5 +78,21 @@ static class MovieScenes
 			return ui;
 		});
 		return subs;
+	}
+}
+
+// Stands in for the globe take's animation of the flight: it starts the route's line and moves.
+class Flight : MonoBehaviour
+{
+	public Vector3 velocity;
+
+	void Start()
+	{
+		SendMessage("StartLine");
+	}
+
+	void Update()
+	{
+		transform.position += velocity * Time.deltaTime;
 	}
 }

@@ -224,7 +224,9 @@ public static class Program
 			Renderer r = go.renderer;
 			bool clickable = go.GetComponent<BroadcastCollider>() != null && go.collider != null && go.collider.enabled;
 			bool shown = r != null && r.enabled;
-			if (!shown && !clickable && text == null)
+			AudioSource audio = go.GetComponent<AudioSource>();
+			bool sounding = audio != null && (audio.isPlaying || audio.lastOneShot != null);
+			if (!shown && !clickable && text == null && !sounding)
 				continue;
 			if (go.transform.lossyScale.sqrMagnitude < 1e-4f)
 				continue;
@@ -241,10 +243,20 @@ public static class Program
 				line += " (alpha " + Mathf.Max(r.sharedMaterial.color.a, 0f).ToString("0.00", CultureInfo.InvariantCulture) + ")";
 			if (clickable)
 				line += " [click]";
+			if (sounding && audio.isPlaying)
+				line += " (playing " + audio.clip.name + " at " + audio.time.ToString("0.0", CultureInfo.InvariantCulture) + " s)";
+			if (sounding && audio.lastOneShot != null)
+				line += " (played " + audio.lastOneShot.name + ")";
 			lines.Add(line);
 		}
-		foreach (string l in lines)
-			Console.WriteLine(l);
+		for (int i = 0; i < lines.Count; i++)
+		{
+			int same = 1;
+			while (i + same < lines.Count && lines[i + same] == lines[i])
+				same++;
+			Console.WriteLine(same > 1 ? lines[i] + " x" + same : lines[i]);
+			i += same - 1;
+		}
 		foreach (var drawn in Host.GuiDrawn)
 			Console.WriteLine("  gui " + drawn.Value);
 	}
