@@ -1,5 +1,4 @@
 // The rules of ProgressManager and LevelData: the prefs buffer, results and the stage chain.
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -32,32 +31,6 @@ public class ProgressRulesTests
 	}
 
 	[Fact]
-	public void Version2BufferIsImportedWithDefaultKeys()
-	{
-		using (new Session())
-		{
-			var stream = new MemoryStream();
-			using (var writer = new GameBinaryWriter(stream))
-			{
-				writer.Write(ProgressManager.SAVEGAME_VERSION_2);
-				writer.Write(5);
-				writer.Write((int)SaveGameFlags.LanguageForced);
-				writer.Write((int)Difficulty.Normal);
-				writer.Write((int)Level.Greece);
-				writer.Write(1);
-				new LevelData { results = new[] { new LevelResults(true, 700, 1) } }.Write(writer);
-			}
-			ProgressManager pm = ProgressManager.Instance;
-			Assert.True(pm.TryLoadPrefsBuffer(stream.ToArray()));
-
-			Assert.Equal(5, pm.LanguageID);
-			Assert.Equal(Level.Greece, pm.LastRunningState);
-			Assert.Equal(700, pm.GetLevelBestResult(0));
-			Assert.Equal(new System.Collections.Generic.List<int> { 'a', 'w', 's', 'e', 'd', 'r', 'f' }, pm.KeyCodes);
-		}
-	}
-
-	[Fact]
 	public void UnknownVersionIsRefused()
 	{
 		using (new Session())
@@ -66,7 +39,6 @@ public class ProgressRulesTests
 			byte[] buffer = pm.GetPrefsSaveBuffer();
 			buffer[0] = 7;
 			Assert.False(pm.TryLoadPrefsBuffer(buffer));
-			Assert.False(pm.TryLoadPrefsBuffer(new byte[] { 3, 0 }));
 		}
 	}
 

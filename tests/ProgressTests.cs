@@ -54,6 +54,7 @@ public class ProgressTests
 			Assert.Equal(2, ProgressManager.Instance.LanguageID);
 			Assert.Equal(Difficulty.Hard, ProgressManager.Instance.Difficulty);
 			Assert.Equal(Level.Greece, ProgressManager.Instance.LastRunningState);
+			Assert.Equal(new System.Collections.Generic.List<int> { 'a', 'w', 's', 'e', 'd', 'r', 'f' }, ProgressManager.Instance.KeyCodes);
 		}
 
 		File.WriteAllBytes(Path.Combine(data, "prefs.dat"), new byte[] { 3, 0, 0, 0, 9 });
