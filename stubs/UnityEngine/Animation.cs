@@ -94,12 +94,6 @@ namespace UnityEngine
 			get { return m_States.Exists(s => s.enabled); }
 		}
 
-		public bool IsPlaying(string name)
-		{
-			AnimationState s = this[name];
-			return s != null && s.enabled;
-		}
-
 		public bool Play()
 		{
 			return clip != null && Play(clip.name);

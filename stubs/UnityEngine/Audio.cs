@@ -58,12 +58,6 @@ namespace UnityEngine
 			m_Playing = false;
 		}
 
-		public void UnPause()
-		{
-			if (clip != null)
-				m_Playing = true;
-		}
-
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
 		{
 			lastOneShot = clip;

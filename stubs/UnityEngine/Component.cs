@@ -123,19 +123,9 @@ namespace UnityEngine
 			Host.StopCoroutines(this, methodName);
 		}
 
-		public void StopAllCoroutines()
-		{
-			Host.StopCoroutines(this, null);
-		}
-
 		public void Invoke(string methodName, float time)
 		{
 			Host.AddInvoke(this, methodName, time);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
 		}
 	}
 }

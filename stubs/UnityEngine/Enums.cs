@@ -43,9 +43,6 @@ namespace UnityEngine
 	public enum HideFlags
 	{
 		None = 0,
-		HideInHierarchy = 1,
-		HideInInspector = 2,
-		DontSave = 4,
 		NotEditable = 8,
 		HideAndDontSave = 13
 	}
@@ -62,16 +59,12 @@ namespace UnityEngine
 
 	public enum CursorMode
 	{
-		Auto,
-		ForceSoftware
+		Auto
 	}
 
 	public enum TextureFormat
 	{
-		Alpha8 = 1,
-		RGB24 = 3,
-		RGBA32 = 4,
-		ARGB32 = 5
+		RGBA32 = 4
 	}
 
 	public static class SleepTimeout
@@ -101,11 +94,6 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute
 	{
 	}
 }

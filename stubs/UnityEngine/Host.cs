@@ -56,11 +56,6 @@ namespace UnityEngine
 			s_PrefabBuilders[path] = build;
 		}
 
-		public static IEnumerable<string> SceneNames
-		{
-			get { return s_SceneNames; }
-		}
-
 		// Forgets every object, scene and prefab, and sets time and input back to the start.
 		public static void Reset()
 		{

@@ -76,20 +76,10 @@ namespace UnityEngine
 			return Cloner.Clone(original, position, rotation);
 		}
 
-		public static T Instantiate<T>(T original) where T : Object
-		{
-			return (T)Cloner.Clone(original, null, null);
-		}
-
 		public static void Destroy(Object obj)
 		{
 			if (!IsNull(obj))
 				Host.QueueDestroy(obj);
-		}
-
-		public static void Destroy(Object obj, float t)
-		{
-			Destroy(obj);
 		}
 
 		public static void DestroyImmediate(Object obj)
@@ -206,7 +196,7 @@ namespace UnityEngine
 		{
 			if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || typeof(Delegate).IsAssignableFrom(f.FieldType))
 				return false;
-			return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
+			return f.IsPublic;
 		}
 
 		static object CopyValue(object value, Dictionary<Object, Object> map, bool allFields)

@@ -14,7 +14,6 @@ namespace UnityEngine
 
 		public static float time { get { return s_Time; } }
 		public static float deltaTime { get { return s_DeltaTime; } }
-		public static float unscaledDeltaTime { get { return Host.FrameTime; } }
 		public static float realtimeSinceStartup { get { return s_RealTime; } }
 		public static float timeSinceLevelLoad { get { return s_Time - s_LevelLoadTime; } }
 		public static int frameCount { get { return s_FrameCount; } }
