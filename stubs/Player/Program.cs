@@ -234,7 +234,7 @@ public static class Program
 			Note note = null;
 			for (Transform t = go.transform; t != null && note == null; t = t.parent)
 				note = t.GetComponent<Note>();
-			if (note != null && (!note.InUse || note.gameObject != go && text == null))
+			if (note != null && !note.InUse)
 				continue;
 			string line = "  " + (go.transform.parent != null ? go.transform.parent.name + "/" : "") + go.name;
 			if (text != null && shown && !string.IsNullOrEmpty(text.Text))
