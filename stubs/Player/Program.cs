@@ -70,13 +70,16 @@ public static class Program
 
 	// Runs frames. A real frame lasts long enough for the prefs thread to write its small file, so
 	// the Player lets a save started in a frame end before the next one.
+	static ProgressManager s_Progress;
+
 	public static void Frames(int count)
 	{
 		for (int i = 0; i < count && !Host.QuitRequested; i++)
 		{
 			Host.Step();
-			ProgressManager pm = UnityEngine.Object.FindObjectOfType<ProgressManager>();
-			SaveGameData save = pm != null ? pm.CurrentSaveGameOperation : null;
+			if (!s_Progress)
+				s_Progress = UnityEngine.Object.FindObjectOfType<ProgressManager>();
+			SaveGameData save = s_Progress ? s_Progress.CurrentSaveGameOperation : null;
 			while (save != null && save.IsWorking)
 				System.Threading.Thread.Sleep(1);
 		}
