@@ -42,7 +42,7 @@ public class DeveloperTests
 			Assert.NotNull(Session.Find("FredericAttack"));
 			Assert.NotNull(Session.Find("OpponentHit"));
 			s.Run("key F9");
-			Assert.False(NoteEmitter.Instance.enableBot);
+			Assert.True(NoteEmitter.Instance.enableBot);
 			bool cursor = Screen.showCursor;
 			s.Run("key F8");
 			Assert.NotEqual(cursor, Screen.showCursor);

@@ -6,14 +6,6 @@ using Xunit;
 
 public class LevelRulesTests
 {
-	// The level by chapter select with the bot off: every press is the player's.
-	static Session ByHand(Session s)
-	{
-		LevelTests.ToLevel(s);
-		NoteEmitter.Instance.enableBot = false;
-		return s;
-	}
-
 	static void At(Session s, float t)
 	{
 		LevelTests.At(s, t);
@@ -37,7 +29,7 @@ public class LevelRulesTests
 		{
 			// Key 1 is mapped to Q in the Controls menu; the level's piano takes the mapping.
 			s.Run("click ControlsButton", "wait 1", "click keys_1", "type q", "click BackButton", "wait 1");
-			ByHand(s);
+			LevelTests.ToLevel(s);
 			Assert.Contains("keys_1/Letter \"Q\"", s.Look());
 			At(s, 2.12f);
 			s.Run("key Q");
@@ -63,7 +55,7 @@ public class LevelRulesTests
 	[Fact]
 	public void AnEventOnAKeyMakesItsPressCountAndCatchesItsNote()
 	{
-		using (var s = ByHand(new Session().ToMenu()))
+		using (var s = LevelTests.ToLevel(new Session().ToMenu()))
 		{
 			Piano.Key key = Piano.Instance.keys[0];
 			At(s, 1f);
@@ -89,7 +81,7 @@ public class LevelRulesTests
 	[Fact]
 	public void ALongNoteScoresEachTenthHeldAComboNoteEachTapAndEachCountsOnce()
 	{
-		using (var s = ByHand(new Session().ToMenu()))
+		using (var s = LevelTests.ToLevel(new Session().ToMenu()))
 		{
 			At(s, 3.32f);
 			s.Run("hold E", "wait 0.3", "release E");
@@ -111,10 +103,11 @@ public class LevelRulesTests
 		using (var s = LevelTests.ToLevel(new Session().ToMenu()))
 		{
 			// The bot catches the first two notes, leaves the long note, then catches the combo note.
+			LevelTests.ToggleBot(s);
 			At(s, 3.2f);
-			NoteEmitter.Instance.enableBot = false;
+			LevelTests.ToggleBot(s);
 			At(s, 3.7f);
-			NoteEmitter.Instance.enableBot = true;
+			LevelTests.ToggleBot(s);
 			At(s, 5f);
 			Assert.Equal(100 + 100 + 100, Score);
 			At(s, 10.95f);
@@ -126,7 +119,7 @@ public class LevelRulesTests
 	[Fact]
 	public void ASlideNoteFollowsTheKeysPressedInItsDirection()
 	{
-		using (var s = ByHand(new Session().ToMenu()))
+		using (var s = LevelTests.ToLevel(new Session().ToMenu()))
 		{
 			Piano.Key[] keys = Piano.Instance.keys;
 			At(s, 5.32f);
@@ -162,15 +155,16 @@ public class LevelRulesTests
 			{
 				DoubleNote.maxFrameDelta = maxFrames;
 				// The bot plays up to the double note and again after it.
+				LevelTests.ToggleBot(s);
 				At(s, 6.5f);
-				NoteEmitter.Instance.enableBot = false;
+				LevelTests.ToggleBot(s);
 				At(s, 7.22f);
 				int before = Score;
 				s.Run("key E", "wait " + gap.ToString(System.Globalization.CultureInfo.InvariantCulture), "key D");
 				Assert.Equal(caught, Score > before);
 				Assert.Null(WrongSound());
 				At(s, 7.7f);
-				NoteEmitter.Instance.enableBot = true;
+				LevelTests.ToggleBot(s);
 				before = Score;
 				At(s, 8.4f);
 				Assert.Equal(caught ? 4 * 100 : 100, Score - before);
@@ -192,6 +186,7 @@ public class LevelRulesTests
 			{
 				ProgressManager.Instance.SetLevelResults(Difficulty.Easy, Level.Austria, true, 100, 0);
 				LevelTests.ToLevel(s);
+				LevelTests.ToggleBot(s);
 				// Catches raise nothing here, so one wrong press leaves the opponent ahead.
 				GameGUI.adventageUp[0] = 0f;
 				GameGUI.RecalcAdvantageCheats();

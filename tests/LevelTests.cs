@@ -1,5 +1,5 @@
-// Job 13: a level chosen in chapter select plays itself with the bot, bonus notes are caught by
-// their letter or a click, and at the end the statistics show, the result is stored, reported and
+// Job 13: in a level chosen in chapter select the player catches notes by their keys, the bot
+// that a developer turns on plays the rest, bonus notes are caught by their letter or a click, and at the end the statistics show, the result is stored, reported and
 // saved. Job 14: losing the focus pauses the level until the pause screen's resume button.
 using System.IO;
 using UnityEngine;
@@ -27,11 +27,29 @@ public class LevelTests
 		get { return Note.scoreEmitterInstance.Score; }
 	}
 
+	// Turns the bot on or off as a developer does: --imchopin (which the test host lacks), then F9.
+	public static void ToggleBot(Session s)
+	{
+		ProgressManager.cheats = true;
+		s.Run("key F9");
+		ProgressManager.cheats = false;
+	}
+
 	[Fact]
-	public void TheBotPlaysTheLevelAndItsResultIsShownStoredReportedAndSaved()
+	public void ThePlayerCatchesNotesByKeysTheBotPlaysTheRestAndTheResultIsShownStoredReportedAndSaved()
 	{
 		using (var s = ToLevel(new Session().ToMenu()))
 		{
+			Assert.False(NoteEmitter.Instance.enableBot);
+			At(s, 2.32f);
+			Assert.Equal(0, Score);
+			s.Run("key W");
+			Assert.Equal(100, Score);
+			At(s, 2.82f);
+			s.Run("key S");
+			Assert.Equal(200, Score);
+			ToggleBot(s);
+
 			At(s, 6.05f);
 			string look = s.Look();
 			Assert.Contains("Frederic/FredericAttack", look);
@@ -88,10 +106,12 @@ public class LevelTests
 			Assert.Null(Session.Get<SoundEffects>().audioSource.lastOneShot);
 			Assert.Contains("Pause/resumeButton [click]", s.Look());
 
-			s.Run("click resumeButton", "wait 0.5");
+			s.Run("click resumeButton", "wait 0.25");
 			Assert.True(music.isPlaying);
-			Assert.Equal(paused + 0.5f, music.time, 1);
+			Assert.Equal(paused + 0.25f, music.time, 1);
 			Assert.DoesNotContain("resumeButton", s.Look());
+			At(s, 2.32f);
+			s.Run("key W");
 			Assert.Equal(100, Score);
 		}
 	}

@@ -53,6 +53,7 @@ static class LevelScenes
 		sounds.fakeSounds = Kit.Array(7, i => new AudioClip("wrong_" + i, 0.5f));
 
 		NoteEmitter emitter = Kit.Add<NoteEmitter>("NoteEmitter");
+		emitter.enableBot = false;
 		Kit.Anim(emitter.gameObject, chart);
 		emitter.sceneAnimation = scene.animation;
 		emitter.musicAudioSource = emitter.gameObject.AddComponent<AudioSource>();
