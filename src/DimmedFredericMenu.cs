@@ -96,7 +96,7 @@ public class DimmedFredericMenu : MonoBehaviour
 		
 		Color dimmedColor = dimmedMat.GetColor(colorPropertyID);
 		float dimmedAlpha = Mathf.Lerp(dimmedColor.a, targetAlpha, Time.deltaTime * speed);
-		float normalAlpha = mode == Menu.DimMode.Normal ? dimmedAlpha : 1 - dimmedAlpha;
+		float normalAlpha = mode == Menu.DimMode.NotVisible ? dimmedAlpha : 1 - dimmedAlpha;
 		
 		bool prog1 = Mathf.Abs(dimmedAlpha - targetAlpha) < 0.01f;
 		if (prog1)

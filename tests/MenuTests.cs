@@ -50,9 +50,9 @@ static class Menus
 		return mode;
 	}
 
-	public static float Dim()
+	public static float Dim(string name = "FredericDimmed")
 	{
-		return Session.Find("FredericDimmed").renderer.sharedMaterial.color.a;
+		return Session.Find(name).renderer.sharedMaterial.color.a;
 	}
 
 	public static string Text(string parent, string child = "Label")
@@ -69,6 +69,7 @@ public class MenuTests
 		using (var s = new Session().ToMenu())
 		{
 			string look = s.Look();
+			Assert.True(Menus.Dim("FredericNormal") > 0.99f && Menus.Dim("Ray") > 0.99f);
 			Assert.Contains("MainMenu/ControlsButton [click]", look);
 			Assert.Contains("MainMenu/ExitButton [click]", look);
 			Assert.DoesNotContain("leaderboard", look.ToLowerInvariant());
@@ -82,10 +83,10 @@ public class MenuTests
 				Assert.True(Session.Find(item).transform.localScale.x < 0.1f);
 				s.Run("wait 1.5");
 				Assert.True(Session.Find(item).transform.localScale.x > 0.8f);
-				Assert.True(Menus.Dim() > 0.99f);
+				Assert.True(Menus.Dim() > 0.99f && Menus.Dim("FredericNormal") < 0.05f);
 				s.Run("click BackButton", "wait 1.5");
 				Assert.NotNull(Session.Find("MainMenu"));
-				Assert.True(Menus.Dim() < 0.01f);
+				Assert.True(Menus.Dim() < 0.01f && Menus.Dim("FredericNormal") > 0.95f);
 			}
 			s.Run("click ExitButton");
 			Assert.True(Host.QuitRequested);
@@ -160,8 +161,8 @@ public class MenuTests
 			Menus.Prefs(s, 0, SaveGameFlags.Default, Level.Menu, (Level.Austria, Difficulty.Easy, 100, 1), (Level.Russia, Difficulty.Easy, 100, 1));
 			s.ToMenu().Run("click ChapterSelectButton", "wait 1.5", "click movieSelectButton", "wait 1.5");
 			BaseButton[] movies = Session.Get<MovieSelectMenu>().buttonMovies;
-			// The game intro, Austria's outro and intro, England's intro; Russia's outro, Poland's movie.
-			int[] enabled = { 0, 1, 2, 4, 15, 17, 18 };
+			// The game intro, Austria's intro and outro, England's intro; Russia's outro, Poland's movie.
+			int[] enabled = { 0, 1, 2, 3, 16, 17, 18 };
 			Assert.Equal(enabled, Enumerable.Range(0, movies.Length).Where(i => movies[i].enabled));
 
 			Transform page = Session.Find("Movies").transform;
@@ -173,13 +174,15 @@ public class MenuTests
 			Assert.Equal(0f, page.localPosition.x, 1);
 
 			s.Run("click buttonMovies_2");
-			Assert.Equal(new[] { "01_AustriaIntro" }, s.Until("01_AustriaIntro"));
+			Assert.Equal(new[] { "01_AustriaOutro" }, s.Until("01_AustriaOutro"));
 			Assert.Equal(GameMode.Movie, Menus.Mode());
 			Assert.True(MainMenu.playingMovie);
 			Assert.Equal(new[] { "Menu" }, s.Until("Menu"));
 			Assert.NotNull(Session.Find("MovieSelectMenu"));
 			Assert.Null(Session.Find("MainMenu"));
 			Assert.False(MainMenu.playingMovie);
+			s.Run("wait 1.5", "click buttonMovies_1");
+			Assert.Equal(new[] { "01_AustriaIntro" }, s.Until("01_AustriaIntro"));
 		}
 	}
 

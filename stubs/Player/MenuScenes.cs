@@ -159,7 +159,7 @@ static class MenuScenes
 			menu.SetActive(false);
 	}
 
-	// The movie list: the game intro, then each level's outro and intro, on pages the slider moves.
+	// The movie list: the game intro, then each level's intro and outro, on pages the slider moves.
 	static void MovieList(MovieSelectMenu movies)
 	{
 		MovieSlider slider = Kit.Add<MovieSlider>("MovieSlider", movies);
