@@ -17,7 +17,7 @@ public static class Platform
 	{
 		if (current != null)
 			return;
-		current = new DesktopPlatform();
+		current = PhonePlatform.Chosen != 0 ? new PhonePlatform() : new DesktopPlatform();
 		current.Initialize();
 	}
 }

@@ -262,33 +262,39 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void StoreAndLeaderboardButtonsReachThePlatform()
+	public void StoreButtonsOpenTheirPages()
 	{
 		using (var s = new Session().ToMenu())
 		{
 			s.Run("click frederic1Button", "click FEButton");
 			Assert.True(s.Logged("OpenURL: https://itunes.apple.com/app/id0"));
 			Assert.True(s.Logged("OpenURL: http://games.example"));
+		}
+	}
 
-			ProgressManager.Instance.SetLevelResults(Difficulty.Hard, Level.Greece, true, 5000, 3);
-			GameObject board = Session.Get<MainMenu>().leaderboardButton;
-			board.SetActive(true);
-			s.Run("wait 1.5", "click leaderboardButton");
-			Assert.True(s.Logged("grecja: 5000"));
+	[Fact]
+	public void OnAPhoneTheLeaderboardButtonShowsTheWonLevelsScoreAndThreeTouchesTheAchievements()
+	{
+		using (var s = new Session("--platform", "IOS").ToMenu())
+		{
+			string look = s.Look();
+			Assert.DoesNotContain("ControlsButton", look);
+			Assert.DoesNotContain("ExitButton", look);
+			Assert.Contains("MainMenu/leaderboardButton [click]", look);
+
+			ProgressManager.Instance.LoadNextStageParams(Level.Boss, LevelStage.Level, GameMode.Campaign);
+			s.Until("10_Final");
+			LevelTests.At(s, 2.32f);
+			s.Run("tap keys_1");
+			Assert.Equal(100, LevelTests.Score);
+			s.Until("MenuCredits");
+			s.Run("tap BackButton");
+			s.Until("Menu");
+			s.Run("wait 1.5", "tap leaderboardButton");
+			Assert.True(s.Logged("final: 100"));
 			Assert.False(s.Logged("Achievements"));
-
-			// Three touches, one of them a tap on the button.
-			Vector3 at = Camera.main.WorldToScreenPoint(board.transform.position);
-			var tap = new Touch { fingerId = 0, position = at, phase = TouchPhase.Began };
-			var rest = new Touch { fingerId = 1, phase = TouchPhase.Stationary };
-			var rest2 = new Touch { fingerId = 2, phase = TouchPhase.Stationary };
-			Input.SetTouches(tap, rest, rest2);
-			s.Run("wait 0.02");
-			tap.phase = TouchPhase.Ended;
-			Input.SetTouches(tap, rest, rest2);
-			s.Run("wait 0.02");
-			Input.SetTouches();
-			Assert.True(s.Logged("grecja: 100%"));
+			s.Run("tap leaderboardButton 3");
+			Assert.True(s.Logged("final: 100%"));
 		}
 	}
 }

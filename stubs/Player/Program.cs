@@ -41,6 +41,8 @@ public static class Program
 				Host.ResourcesPath = Path.GetFullPath(args[++i]);
 			else if (args[i] == "--lang" && i + 1 < args.Length)
 				Host.SystemLanguage = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), args[++i], true);
+			else if (args[i] == "--platform" && i + 1 < args.Length)
+				PhonePlatform.Chosen = (GamePlatform)Enum.Parse(typeof(GamePlatform), args[++i], true);
 		}
 		Directory.CreateDirectory(Host.PersistentDataPath);
 		MenuScenes.Register();
@@ -109,6 +111,9 @@ public static class Program
 			case "drag":
 				Drag(arg);
 				break;
+			case "tap":
+				Tap(arg);
+				break;
 			case "key":
 				Input.SetKey(Key(arg), true);
 				Frames(1);
@@ -170,13 +175,16 @@ public static class Program
 		Frames(1);
 	}
 
-	// Puts the mouse over the active object of that name, as seen by the camera that can click it.
-	static bool PointerOver(string name)
+	// Puts the mouse over the active object of that name, as seen by the camera that can click it;
+	// with anyObject, over an active object that cannot be clicked too.
+	static bool PointerOver(string name, bool anyObject = false)
 	{
 		GameObject target = null;
 		foreach (Collider c in UnityEngine.Object.FindObjectsOfType<Collider>())
 			if (c.gameObject.name == name && c.enabled)
 				target = c.gameObject;
+		if (target == null && anyObject)
+			target = GameObject.Find(name);
 		if (target == null)
 		{
 			Console.WriteLine("? no active clickable object " + name);
@@ -188,7 +196,7 @@ public static class Program
 			foreach (CameraData data in trace.cameras)
 				if (data.camera != null && data.camera.enabled)
 					cam = data.camera;
-		Vector3 p = cam.WorldToScreenPoint(target.transform.TransformPoint(target.collider.center));
+		Vector3 p = cam.WorldToScreenPoint(target.transform.TransformPoint(target.collider != null ? target.collider.center : Vector3.zero));
 		if (p.x < 0f || p.y < 0f || p.x > Screen.width || p.y > Screen.height)
 		{
 			Console.WriteLine("? " + name + " is off the screen");
@@ -214,6 +222,24 @@ public static class Program
 		}
 		Input.SetMouseButton(0, false);
 		Frames(1);
+	}
+
+	// One finger touches NAME and lifts the next frame; the other fingers rest low on the left.
+	static void Tap(string arg)
+	{
+		string[] parts = arg.Split(' ');
+		int fingers = parts.Length > 1 ? int.Parse(parts[1]) : 1;
+		if (!PointerOver(parts[0], true))
+			return;
+		Touch[] touches = Kit.Array(fingers, i => new Touch { fingerId = i, position = new Vector2(10f * i, 10f), phase = TouchPhase.Stationary });
+		touches[0].position = Input.mousePosition;
+		touches[0].phase = TouchPhase.Began;
+		Input.SetTouches(touches);
+		Frames(1);
+		touches[0].phase = TouchPhase.Ended;
+		Input.SetTouches(touches);
+		Frames(1);
+		Input.SetTouches();
 	}
 
 	// The loaded scene, then each active object that shows something, then the GUI drawn.
