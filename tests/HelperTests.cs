@@ -1,5 +1,6 @@
-// Job 17: the helpers do their work in the scenes that hold them; the time scale easing and the
-// smooth random values.
+// Job 17: the helpers do their work in the scenes that hold them (a desktop text's override, the
+// figures' sound effects among them); the time scale easing and the smooth random values.
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -8,10 +9,25 @@ public class HelperTests
 	[Fact]
 	public void LevelHelpersAlignSnapTurnAndShake()
 	{
-		using (var s = new Session().ToMenu())
+		string res = Path.Combine(System.AppContext.BaseDirectory, "helper-resources");
+		Directory.CreateDirectory(Path.Combine(res, "Localization"));
+		File.WriteAllText(Path.Combine(res, "Localization", "Messages_EN.json"),
+			"{\"Messages\":[{\"id\":\"PianoHelp\",\"msg\":\"Touch\"},{\"id\":\"PianoHelp_PC\",\"msg\":\"Press\"}]}");
+		using (var s = new Session("--resources", res).ToMenu())
 		{
+			// On the desktop the piano's help takes its desktop message.
+			s.Run("click HelpButton");
+			s.Until("MenuHelp");
+			s.Run("wait 1", "click helpItems_0", "wait 1");
+			Assert.Contains("PianoHelp/Text \"Press\"", s.Look());
+
+			// Each figure's idle plays its sound effect on the music source.
 			ProgressManager.Instance.LoadNextStageParams(Level.Austria, LevelStage.Level, GameMode.SingleChapter);
 			s.Until("01_Austria");
+			s.Run("wait 0.6");
+			Assert.Contains("(played sfx_0)", s.Look());
+			s.Run("wait 1");
+			Assert.Contains("(played sfx_1)", s.Look());
 			Camera main = Camera.main;
 			Assert.Equal(16f / 9f, main.aspect, 3);
 			Assert.Equal(main.orthographicSize * main.aspect, Session.Find("Score").transform.position.x, 3);

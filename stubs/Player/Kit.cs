@@ -90,10 +90,14 @@ static class Kit
 		return invoke;
 	}
 
-	public static SpriteText Text(string name, Component parent, string text = "", string localizedId = null)
+	// With platformOverride the text holds a PlatformDependantOverride, which wakes first and adds
+	// the desktop's suffix to the id before the text looks its message up.
+	public static SpriteText Text(string name, Component parent, string text = "", string localizedId = null, bool platformOverride = false)
 	{
 		GameObject go = Obj(name, parent);
 		go.AddComponent<MeshRenderer>();
+		if (platformOverride)
+			go.AddComponent<PlatformDependantOverride>();
 		SpriteText st = go.AddComponent<SpriteText>();
 		st.Text = text;
 		st.localizedId = localizedId;

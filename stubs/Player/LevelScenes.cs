@@ -59,7 +59,7 @@ static class LevelScenes
 		emitter.musicAudioSource = emitter.gameObject.AddComponent<AudioSource>();
 		emitter.musicAudioSource.clip = new AudioClip(name, chart[0].length);
 		emitter.notePaths = Kit.Array(7, i => Path(i, graphics));
-		emitter.figure1 = Figure<BaseFigure>("Frederic", graphics);
+		emitter.figure1 = Figure<BaseFigure>("Frederic", graphics, 0);
 		emitter.figure2 = Opponent(level, graphics);
 		LookAtCamera labels = Kit.Add<LookAtCamera>("FigureLabels", graphics);
 		labels.cam = special.transform;
@@ -192,23 +192,25 @@ static class LevelScenes
 		switch (level)
 		{
 			case Level.USA:
-				return Figure<LadyGagaFigure>("Opponent", parent);
+				return Figure<LadyGagaFigure>("Opponent", parent, 1);
 			case Level.Sweden:
-				return Figure<ABBAFigure>("Opponent", parent);
+				return Figure<ABBAFigure>("Opponent", parent, 1);
 			case Level.Mongolia:
-				return Figure<MongolFigure>("Opponent", parent);
+				return Figure<MongolFigure>("Opponent", parent, 1);
 			default:
-				return Figure<BaseFigure>("Opponent", parent);
+				return Figure<BaseFigure>("Opponent", parent, 1);
 		}
 	}
 
 	// A figure idling, with one special attack and one hit, each an Animator that ends in "End".
-	static T Figure<T>(string name, GameObject parent) where T : BaseFigure
+	// Its idle plays the sound effect of that id at 0.5 + id seconds, so the two figures' sounds come apart.
+	static T Figure<T>(string name, GameObject parent, int sound) where T : BaseFigure
 	{
 		GameObject go = Kit.Obj(name, parent);
 		go.AddComponent<MeshRenderer>();
 		T figure = go.AddComponent<T>();
-		AnimationClip idle = Kit.Clip("Idle", 2f);
+		go.AddComponent<AnimationSFXPlayer>();
+		AnimationClip idle = Kit.Clip("Idle", 2f, WrapMode.Once, Kit.Event(0.5f + sound, "PlaySound", sound));
 		figure.Idles = new[] { idle };
 		figure.IdleAnim = idle;
 		figure.Fails = new AnimationClip[0];

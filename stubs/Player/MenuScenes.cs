@@ -230,7 +230,8 @@ static class MenuScenes
 			Kit.Text("Label", source, name);
 			GameHelpItem item = Kit.Add<GameHelpItem>(name + "Help", screen);
 			item.sourceBColl = source;
-			Kit.Text("Text", item, name + " help");
+			// The piano's help speaks of the keyboard in a desktop scene.
+			Kit.Text("Text", item, name + " help", name + "Help", i == 0 && Platform.Current.IsPlatform(GamePlatform.Standalone));
 			item.closeBColl = Kit.Button<BroadcastCollider>(name + "CloseButton", item);
 			return item;
 		});
