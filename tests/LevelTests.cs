@@ -28,7 +28,7 @@ public class LevelTests
 	}
 
 	// Turns the bot on or off as a developer does: --imchopin (which the test host lacks), then F9.
-	public static void ToggleBot(Session s)
+	internal static void ToggleBot(Session s)
 	{
 		ProgressManager.cheats = true;
 		s.Run("key F9");
