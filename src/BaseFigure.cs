@@ -54,7 +54,7 @@ public class BaseFigure : MonoBehaviour
 		
 		while(true)
 		{
-			int anim = UnityEngine.Random.Range(0,Idles.Length-1);
+			int anim = UnityEngine.Random.Range(0,Idles.Length);
 			Animation animator = GetComponent<Animation>();
 			animator.Play(Idles[anim].name);
 			yield return new WaitForSeconds(Idles[anim].length);

@@ -39,6 +39,8 @@ public class BonusNote : Note
     protected override void Awake()
     {
         base.Awake();
+        noteOrginLScale = noteTransform.localScale;
+        noteOrginLPosition = noteTransform.localPosition;
         if (keyCodeList == null)
             InitKeyCodes();
     }
@@ -125,6 +127,7 @@ public class BonusNote : Note
         emitter.emit = false;
         boxCollider.enabled = false;
         boxCollider.collider.enabled = false;
+        noteBrodcastCollider.Input -= new BroadcastCollider.InputEventHandler(Catch);
 
         noteTransform.localScale = noteOrginLScale;
         noteTransform.localPosition = noteOrginLPosition;

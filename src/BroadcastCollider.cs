@@ -332,6 +332,7 @@ public class BroadcastCollider : MonoBehaviour {
 				colliderScreenPosition.x = point.x;
 				colliderScreenPosition.y = point.y;
 				colliderScreenOffset = transform.position - sourceCamera.ScreenToWorldPoint (colliderScreenPosition);
+				movePosition = Vector3.zero;
 			}
 			
 			pointerScreenPosition = point;

@@ -30,7 +30,7 @@ public class ChapterSelectDifficultyMenu : Menu {
     {
         for (int i = 0; i < 4; i++)
         {
-            bool isEnabled = ProgressManager.Instance.IsSceneEnabled(SelectedLevel, Difficulty.Easy);
+            bool isEnabled = ProgressManager.Instance.IsSceneEnabled(SelectedLevel, (Difficulty)i);
             difficulty[i].root.SetActive(isEnabled);
             if (isEnabled)
             {

@@ -145,7 +145,7 @@ private void backgroundCollider_Input(InputPhase inputPhase, BroadcastCollider b
                     }
                     else if (Mathf.Approximately(targetInc, 0.0f))
                     {
-                        if ((roundedTarget - Mathf.Sign(inertia)) >= 0 || (roundedTarget - Mathf.Sign(inertia)) < pageCount)
+                        if ((roundedTarget - Mathf.Sign(inertia)) >= 0 && (roundedTarget - Mathf.Sign(inertia)) < pageCount)
                         {
                             targetInc = Mathf.Sign(inertia);
                         }

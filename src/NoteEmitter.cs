@@ -215,7 +215,7 @@ public class NoteEmitter : MonoBehaviour
 					break;
 				}
 				else if (i == normalBlackNotes.Length - 1)
-					return;
+					break;
 			}
 			break;
 		}
@@ -229,7 +229,7 @@ public class NoteEmitter : MonoBehaviour
 					break;
 				}
 				else if (i == normalWhiteNotes.Length - 1)
-					return;
+					break;
 			}
 			break;
 		}
@@ -251,7 +251,7 @@ public class NoteEmitter : MonoBehaviour
 					break;
 				}
 				else if (i == longBlackNotes.Length - 1)
-					return;
+					break;
 			}
 			break;
 		}
@@ -265,7 +265,7 @@ public class NoteEmitter : MonoBehaviour
 					break;
 				}
 				else if (i == longWhiteNotes.Length - 1)
-					return;
+					break;
 			}
 			break;
 		}
@@ -287,7 +287,7 @@ public class NoteEmitter : MonoBehaviour
 					break;
 				}
 				else if (i == slideBlackNote.Length - 1)
-					return;
+					break;
 			}
 			break;
 		}
@@ -301,7 +301,7 @@ public class NoteEmitter : MonoBehaviour
 					break;
 				}
 				else if (i == slideWhiteNote.Length - 1)
-					return;
+					break;
 			}
 			break;
 		}
@@ -323,7 +323,7 @@ public class NoteEmitter : MonoBehaviour
 					break;
 				}
 				else if (i == comboBlackNotes.Length - 1)
-					return;
+					break;
 			}
 			break;
 		}
@@ -337,7 +337,7 @@ public class NoteEmitter : MonoBehaviour
 					break;
 				}
 				else if (i == comboWhiteNotes.Length - 1)
-					return;
+					break;
 			}
 			break;
 		}
@@ -364,7 +364,7 @@ public class NoteEmitter : MonoBehaviour
 					break;
 				}
 				else if (i == doubleWhiteNotes.Length - 1)
-					return;
+					break;
 			}
 			break;
 		}
@@ -378,7 +378,7 @@ public class NoteEmitter : MonoBehaviour
 					break;
 				}
 				else if (i == doubleWhiteNotes.Length - 1)
-					return;
+					break;
 			}
 			break;
 		}

@@ -357,9 +357,8 @@ public class Piano : MonoBehaviour
             // A key already held, for example by touch, is not pressed again.
             if (Input.GetKeyDown(keys[i].keyCode) && !keys[i].IsPressed)
             {                
-                // This return leaves Update itself, so keys after this one are not checked in this
-                // frame.
-                if (NoteEmitter.gameUIInstance.gameState != GameState.Game) return;
+                // Outside play the press is skipped; the other keys are still checked.
+                if (NoteEmitter.gameUIInstance.gameState != GameState.Game) continue;
                 if (keys[i].Press())
                 {
                     if (KeyPressedCorrectly != null) KeyPressedCorrectly();

@@ -632,6 +632,7 @@ public class ProgressManager : MonoBehaviour
         using (GameBinaryReader reader = new GameBinaryReader(stream))
         {
             int version = reader.ReadInt32();            
+            isDirty = false;
             switch(version)
             {
                 case SAVEGAME_VERSION:
@@ -646,7 +647,6 @@ public class ProgressManager : MonoBehaviour
             }
            
         }
-        isDirty = false;
     }
 
     private void ImportSaveGamerVersion_2(GameBinaryReader reader)
@@ -810,8 +810,10 @@ public class ProgressManager : MonoBehaviour
 
     public SaveGameData WritePrefs()
     {
-        isDirty = false;
-        return CommitPrefs();
+        SaveGameData saveGameData = CommitPrefs();
+        if (saveGameData != null)
+            isDirty = false;
+        return saveGameData;
     }
 
     public static bool TryWriteBuffer(SaveGameData saveGameData)
@@ -921,7 +923,7 @@ public class ProgressManager : MonoBehaviour
     
     private void ReportCampaignScore (Difficulty diff)
     {
-        if (IsLevelFinished(Level.Boss))
+        if (IsLevelFinished(Level.Boss, diff))
         {
             int score = 0;
             for (Level index = Level.Austria; index <= Level.Boss; index ++)
@@ -1237,16 +1239,15 @@ public class ProgressManager : MonoBehaviour
             yield return 0;
         }
 
-        fadeMaterial.color = new Color(0.0f, 0.0f, 0.0f, endValue);
+        fadeMaterial.color = new Color(0.0f, 0.0f, 0.0f, startValue + endValue);
         if (fadeSound)
         {
-            AudioListener.volume = 1.0f - endValue;
+            AudioListener.volume = 1.0f - (startValue + endValue);
         }
         yield return 0;
 
         if (isFadeOut && Application.loadedLevelName != "00_Preloader" && isDirty)
         {
-            isDirty = false;
             saving.SetActive(true);
 
             float elapsed = 0.0f;
@@ -1259,12 +1260,13 @@ public class ProgressManager : MonoBehaviour
             }
             SetSavingMaterial (1.0f);
             var startSaving = Time.time;
-            var saveGameData = CommitPrefs();
+            var saveGameData = WritePrefs();
             while ((saveGameData != null && saveGameData.IsWorking) || (Time.time - startSaving < FAST_FADE))
             {
                 yield return 0;
             }
-            _currentData = null;
+            if (saveGameData != null)
+                _currentData = null;
             elapsed = 0.0f;
             while (elapsed < 0.1f)
             {
@@ -1309,7 +1311,7 @@ public class ProgressManager : MonoBehaviour
         {
             loading.SetActive(true);
             loadingAlpha = 0.0f;
-            StartCoroutine(RotateLoadingIndicator());
+            StartCoroutine("RotateLoadingIndicator");
             return true;
         }
         return false;
@@ -1681,7 +1683,7 @@ public class ProgressManager : MonoBehaviour
         bool hasChnaged = false;
         if (floatString == null)
         {
-            floatString = val.ToString ("0.000");
+            floatString = val.ToString ("0.000", CultureInfo.InvariantCulture);
         }
         string nextFloatStr = GUILayout.TextField (floatString, options);
         if (nextFloatStr != floatString)
@@ -1694,7 +1696,7 @@ public class ProgressManager : MonoBehaviour
             {
                 val = new_t;				
                 hasChnaged = true;
-                floatString = new_t.ToString ();
+                floatString = new_t.ToString (CultureInfo.InvariantCulture);
             }
             else
             {

@@ -470,10 +470,11 @@ public class TraceCollider : MonoBehaviour {
 			// Instance에 InputBegan으로 지정되어 있었던 탐지 기록이 남아 있는 경우
 			// (Touch가 사람의 손가락에서 이루어지는 독립변수라는 점을 감안하면)
 			if (detectedColliderDict.ContainsKey (mouseButtonID)) {
-				// When the cursor moves straight from one object to another, only the new one is
-				// told, with FocusOn; the previous object gets no FocusOff.
+				// When the cursor moves straight from one object to another, the previous one gets
+				// FocusOff and the new one FocusOn.
 				if (!detectedColliderDict [mouseButtonID].Equals (detectedCollider) && 
 					detectedCollider.NoInputFocus && detectedCollider.SetInputType (InputType.Mouse)) {
+					detectedColliderDict [mouseButtonID].AddInputPhase (InputPhase.FocusOff, true);
 					// 현재 ray cast를 바탕으로 새로 Update된 Collider가 이전과 다르다면
 					detectedColliderDict [mouseButtonID] = detectedCollider;
 					detectedColliderDict [mouseButtonID].AddInputPhase (InputPhase.FocusOn, true);
@@ -552,9 +553,8 @@ public class TraceCollider : MonoBehaviour {
 		
 		if (Input.touchCount > 0) {
 			for(int i = 0; i < Input.touchCount; i++) {
-			// The break happens only after the index exceeds IncludedTouchCount, so indices 0
-			// through IncludedTouchCount are processed; a value of 5 lets six touches through.
-			if( i > IncludedTouchCount ) {
+			// Indices from IncludedTouchCount on are left out; a value of 5 lets five touches through.
+			if( i >= IncludedTouchCount ) {
                                 break;
                             }
 			touch = Input.touches[i];

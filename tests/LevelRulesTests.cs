@@ -117,6 +117,45 @@ public class LevelRulesTests
 	}
 
 	[Fact]
+	public void ABonusNoteThatPassesUncaughtComesBackWholeAndACatchCountsOnce()
+	{
+		using (var s = LevelTests.ToLevel(new Session().ToMenu()))
+		{
+			BonusNote bonus = NoteEmitter.Instance.bonusNotes[0];
+			At(s, 1f);
+			bonus.Use(Vector3.zero, 500);
+			s.Run("wait 3.1");
+			Assert.False(bonus.InUse);
+			Assert.Equal(Vector3.one, bonus.noteTransform.localScale);
+
+			bonus.Use(Vector3.zero, 500);
+			s.Run("wait 0.6");
+			int before = Score;
+			s.Run("click BonusNote");
+			Assert.Equal(before + 500, Score);
+		}
+	}
+
+	[Fact]
+	public void ANoteReleasedIntoAFullPoolIsLeftOutAndTheNextNoteTakesItsOwnPath()
+	{
+		// Six white notes on path 1 for a pool of five, then a black note on path 0.
+		string res = System.IO.Path.Combine(System.AppContext.BaseDirectory, "pool-resources");
+		System.IO.Directory.CreateDirectory(System.IO.Path.Combine(res, "Charts"));
+		var chart = new System.Text.StringBuilder("0 StartMusic\n");
+		for (int i = 0; i < 6; i++)
+			chart.Append("0.5" + i + " ChangeReleaseNotePath 1\n0.5" + i + " ReleaseNormalNote\n");
+		chart.Append("0.7 ChangeReleaseNotePath 0\n0.7 ReleaseNormalNote\n11 EndOfMusic\n");
+		System.IO.File.WriteAllText(System.IO.Path.Combine(res, "Charts", "01_Austria.txt"), chart.ToString());
+		using (var s = LevelTests.ToLevel(new Session("--resources", res).ToMenu()))
+		{
+			At(s, 0.8f);
+			Assert.All(NoteEmitter.Instance.normalWhiteNotes, n => Assert.True(n.InUse));
+			Assert.Single(NoteEmitter.Instance.normalBlackNotes, n => n.InUse);
+		}
+	}
+
+	[Fact]
 	public void ASlideNoteFollowsTheKeysPressedInItsDirection()
 	{
 		using (var s = LevelTests.ToLevel(new Session().ToMenu()))

@@ -144,6 +144,11 @@ public class MenuTests
 			ChapterData[] panel = Session.Get<ChapterSelectDifficultyMenu>().difficulty;
 			Assert.Equal(new[] { "1000", "0", "3000", "0" }, panel.Select(d => d.scoreText.Text));
 			Assert.Equal(new[] { 2, 0, 3, 0 }, panel.Select(d => d.stars.Count(star => star.activeSelf)));
+			// England: Austria was finished on Easy and Hard, so Chopin stays locked.
+			s.Run("click BackButton", "wait 1.5", "click LevelButtons_1", "wait 1.5");
+			Assert.Equal(new[] { true, true, true, false }, panel.Select(d => d.root.activeSelf));
+			Assert.DoesNotContain("ChopinDifficultyButton", s.Look());
+			s.Run("click BackButton", "wait 1.5", "click LevelButtons_0", "wait 1.5");
 
 			s.Run("click NormalDifficultyButton");
 			Assert.Equal(new[] { "01_AustriaIntro" }, s.Until("01_AustriaIntro"));

@@ -31,6 +31,20 @@ public class ProgressRulesTests
 	}
 
 	[Fact]
+	public void AWriteRefusedWhileAnotherIsPendingKeepsTheChangesToSave()
+	{
+		using (new Session())
+		{
+			ProgressManager pm = ProgressManager.Instance;
+			Assert.NotNull(pm.WritePrefs());
+			Assert.False(pm.IsDirty);
+			pm.LanguageForced = true;
+			Assert.Null(pm.WritePrefs());
+			Assert.True(pm.IsDirty);
+		}
+	}
+
+	[Fact]
 	public void UnknownVersionIsRefused()
 	{
 		using (new Session())

@@ -21,6 +21,9 @@ public class StartTests
 			s.Run("wait 1");
 			Assert.Equal("Menu", Application.loadedLevelName);
 			Assert.Contains("MainMenu/PlayButton [click]", s.Look());
+			// The menu's fade-in ends clear and at full volume.
+			Assert.Equal(1f, AudioListener.volume);
+			Assert.Equal(0f, ProgressManager.Instance.fadeRenderer.material.color.a);
 		}
 	}
 

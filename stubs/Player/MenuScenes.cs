@@ -132,10 +132,11 @@ static class MenuScenes
 		chapterDifficulty.difficulty = Kit.Array(4, i =>
 		{
 			GameObject holder = Kit.Obj("difficulty_" + i, chapterDifficulty);
-			var data = new ChapterData { root = Kit.Obj("Results", holder) };
+			var data = new ChapterData { root = holder };
 			data.button = Labelled(difficultyNames[i] + "DifficultyButton", holder.transform, chapterDifficulty, "On" + difficultyNames[i] + "DifficultySelected", difficultyNames[i]);
-			data.scoreText = Kit.Text("scoreText", data.root.transform);
-			data.stars = Kit.Array(3, j => Kit.Renderer<SpriteRenderer>("Star_" + j, data.root.transform).gameObject);
+			Transform results = Kit.Obj("Results", holder).transform;
+			data.scoreText = Kit.Text("scoreText", results);
+			data.stars = Kit.Array(3, j => Kit.Renderer<SpriteRenderer>("Star_" + j, results).gameObject);
 			return data;
 		});
 		MovieList(movies);
