@@ -4,7 +4,7 @@ public class CreditsMenu : Menu
 {
     void Awake()
     {
-        ProgressManager.Instance.FadeIn(null, 0.3f);
+        ProgressManager.Instance.FadeIn(null, ProgressManager.FAST_FADE);
         Localization.Instance.ChangeLanguage(ProgressManager.Instance.LanguageID);
     }
 

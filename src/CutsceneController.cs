@@ -151,7 +151,7 @@ public class CutsceneController : MonoBehaviour
             subtitles.SetSubtitlesVisible(ProgressManager.Instance.SubtitlesVisible);
         }
         NextTake();        
-        ProgressManager.Instance.FadeIn(onFadeFin, 0.3f);
+        ProgressManager.Instance.FadeIn(onFadeFin, ProgressManager.FAST_FADE);
 
     }
     private void onFadeFin(){
@@ -192,7 +192,7 @@ public class CutsceneController : MonoBehaviour
     public void NextTake()
     {
         if (currentTake >= 0) {
-            globalTime += takes[currentTake].receiver.length - 0.2f;
+            globalTime += takes[currentTake].receiver.length - TakeEventReceiver.BLEND_LENGTH;
             Deactivate(currentTake);
             musicAudio.time = globalTime;
         }
@@ -316,7 +316,7 @@ public class CutsceneController : MonoBehaviour
                 takes[currentTake].materials[i].color = clr_white;
             }
             
-            globalTime += lastStateLen - 0.2f;
+            globalTime += lastStateLen - TakeEventReceiver.BLEND_LENGTH;
             if (DebuggerLog.Cutscene) {
                 Debug.Log("TOTAL " + totalTime + ", GLOBAL " + globalTime);
                 Debug.Log("DIFF " + (globalTime - totalTime) + " SND " + (globalTime - musicAudio.time));
@@ -341,7 +341,7 @@ public class CutsceneController : MonoBehaviour
         if (_finalFadeStarted) return;
         _finalFadeStarted = true;
 
-        ProgressManager.Instance.FadeOut(onFinalFadeFin, 0.3f);
+        ProgressManager.Instance.FadeOut(onFinalFadeFin, ProgressManager.FAST_FADE);
     }
     private void onFinalFadeFin() {
         OnCutsceneEnded();

@@ -17,7 +17,7 @@ public class HelpMenu : Menu
 
     void Awake()
     {
-        ProgressManager.Instance.FadeIn(null, 0.3f);
+        ProgressManager.Instance.FadeIn(null, ProgressManager.FAST_FADE);
         Localization.Instance.ChangeLanguage(ProgressManager.Instance.LanguageID);
 		
 		plansze[0].renderer.enabled=false;

@@ -76,7 +76,7 @@ public class MainMenu : Menu
             Debug.Log("GOING TO FADE");
         }
         ApplyDimMode();
-        ProgressManager.Instance.FadeIn(onFadeFin, 0.3f);
+        ProgressManager.Instance.FadeIn(onFadeFin, ProgressManager.FAST_FADE);
     }
 
     void onFadeFin()

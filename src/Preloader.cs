@@ -18,21 +18,21 @@ public class Preloader : MonoBehaviour
 		logo.gameObject.SetActive(true);
 		working = true;
 		ProgressManager.Instance.Initialize();
-		ProgressManager.Instance.FadeIn(new ProgressManager.OnFinishHandler(onFadeFin), 0.5f);
+		ProgressManager.Instance.FadeIn(new ProgressManager.OnFinishHandler(onFadeFin), ProgressManager.MEDIUM_FADE);
 		while (working)
 			yield return 0;
 		ProgressManager.Instance.fadeSound = false;
 		enableFastForward = true;
 		yield return new WaitForSeconds(1f);
 		working = true;
-		ProgressManager.Instance.FadeOut(new ProgressManager.OnFinishHandler(onFadeFin), 0.5f);
+		ProgressManager.Instance.FadeOut(new ProgressManager.OnFinishHandler(onFadeFin), ProgressManager.MEDIUM_FADE);
 		while (working)
 			yield return 0;
 		whiteBkg.SetActive(true);
 		designed.gameObject.SetActive(true);
 		logo.gameObject.SetActive(false);
 		working = true;
-		ProgressManager.Instance.FadeIn(new ProgressManager.OnFinishHandler(onFadeFin), 0.5f);
+		ProgressManager.Instance.FadeIn(new ProgressManager.OnFinishHandler(onFadeFin), ProgressManager.MEDIUM_FADE);
 		while (working)
 			yield return 0;
 		yield return new WaitForSeconds(3f);
@@ -40,7 +40,7 @@ public class Preloader : MonoBehaviour
 		ProgressManager.Instance.fadeSound = true;
 		enableFastForward = false;
 		working = true;
-		ProgressManager.Instance.FadeOut(new ProgressManager.OnFinishHandler(onFadeFin), 0.5f);
+		ProgressManager.Instance.FadeOut(new ProgressManager.OnFinishHandler(onFadeFin), ProgressManager.MEDIUM_FADE);
 		while (working)
 			yield return 0;
 		whiteBkg.SetActive(false);
@@ -76,7 +76,7 @@ public class Preloader : MonoBehaviour
 				if (ProgressManager.Instance.IsFaded)
 					OnIntroFinished();
 				else
-					ProgressManager.Instance.FadeOut(OnIntroFinished, 0.3f);
+					ProgressManager.Instance.FadeOut(OnIntroFinished, ProgressManager.FAST_FADE);
 			}
 		}
 	}
