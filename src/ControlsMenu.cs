@@ -42,7 +42,7 @@ public class ControlsMenu : Menu
 			if ((int)keyCode == charNr) 
 			{
 				charText.Text = string.Empty;
-				keyCode = (KeyCode)0;
+				keyCode = KeyCode.None;
 				return true;
 			}
 			return false;
@@ -61,7 +61,7 @@ public class ControlsMenu : Menu
 		public bool Revert( )
 		{
 			if (!pressed) return false;
-			if (keyCode != (KeyCode)0) charText.Text = keyCode.ToString();
+			if (keyCode != KeyCode.None) charText.Text = keyCode.ToString();
 			return true;
 		}
 

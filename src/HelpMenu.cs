@@ -30,7 +30,7 @@ public class HelpMenu : Menu
 
         switch (ProgressManager.Instance.LanguageID)
         {
-            case 8:
+            case Localization.LanguageID.Chinese:
 
                 bounsGfx[0].SetActive(false);
                 bounsGfx[1].SetActive(false);
@@ -38,7 +38,7 @@ public class HelpMenu : Menu
 
                 break;
 
-            case 7:
+            case Localization.LanguageID.Japanise:
 
                 bounsGfx[0].SetActive(false);
                 bounsGfx[1].SetActive(true);

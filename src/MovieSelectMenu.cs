@@ -44,7 +44,7 @@ public class MovieSelectMenu : Menu
         {
         
             level=(Level)((buttonNr-1)/2);
-            stage=(LevelStage)((buttonNr & 1)==1 ? 0 : LevelStage.Outro);
+            stage=(buttonNr & 1)==1 ? LevelStage.Intro : LevelStage.Outro;
         }
     
     
@@ -66,7 +66,7 @@ public class MovieSelectMenu : Menu
         {
             Level lv = (Level) ((j-1)/ 2);
 
-            LevelStage st = (LevelStage) ((j & 1) == 1 ? 0 : LevelStage.Outro);
+            LevelStage st = (j & 1) == 1 ? LevelStage.Intro : LevelStage.Outro;
 
 
             if (lv == Level.Poland)

@@ -1104,11 +1104,11 @@ public class ProgressManager : MonoBehaviour
     {
         get
         {
-            return languageID == 0 ? EnglishSubtitlesVisible : NonEnglishSubtitlesVisible;
+            return languageID == Localization.LanguageID.English ? EnglishSubtitlesVisible : NonEnglishSubtitlesVisible;
         }
         set
         {
-            if (languageID == 0)
+            if (languageID == Localization.LanguageID.English)
                 EnglishSubtitlesVisible = value;
             else
                 NonEnglishSubtitlesVisible = value;
@@ -1712,7 +1712,7 @@ public class ProgressManager : MonoBehaviour
         GUILayout.Label(diff.ToString(), GUILayout.Width(80.0f));
         int testScene = Instance.GetFinishedLevel (diff);
 
-        if (testScene <= 9)
+        if (testScene <= (int)Level.Boss)
         if (GUILayout.Button(((Level)testScene).ToString()))
         {
             Instance.SetLevelResults (diff, (Level) testScene, true, 1000 + (int) diff * 2000, (int) diff);

@@ -85,10 +85,10 @@ public class Subtitles : MonoBehaviour
 	{
 		switch(id)
 		{
-		case 0 : // Skip
+		case BaseMovieUI.BUTTON_SKIP :
 			cutsceneCtrl.Skip();
 			break;
-		case 1 : // Subs on/off
+		case BaseMovieUI.BUTTON_SUBTITLES :
 			ToggleVisible();
 			break;
 		} 
