@@ -233,7 +233,7 @@ public class ProgressManager : MonoBehaviour
         lastRunningStage = Level.Menu;
         keyCodes = new List<int>() { (int)'a', (int)'w', (int)'s', (int)'e', (int)'d', (int)'r', (int)'f' };
 
-        difficulty = global::Difficulty.Easy;        
+        difficulty = Difficulty.Easy;        
         isDirty = true;
     }
 
@@ -262,16 +262,16 @@ public class ProgressManager : MonoBehaviour
     {
         switch (difficulty)
         {
-            case global::Difficulty.Easy:
+            case Difficulty.Easy:
                 return 0.8f;
 
-            case global::Difficulty.Normal:
+            case Difficulty.Normal:
                 return 1.0f;
 
-            case global::Difficulty.Hard:
+            case Difficulty.Hard:
                 return 1.2f;
 
-            case global::Difficulty.Chopin:
+            case Difficulty.Chopin:
                 return 1.5f;
         }
         return 1.0f;
@@ -595,7 +595,7 @@ public class ProgressManager : MonoBehaviour
             writer.Write(keyCodes.Count);
             foreach (int keycode in keyCodes)
             {
-                writer.Write((int)keycode);
+                writer.Write(keycode);
             }
             writer.Write(levelsData.Length);
             for (int i = 0; i < levelsData.Length; i++)
@@ -862,10 +862,10 @@ public class ProgressManager : MonoBehaviour
     
     public bool IsSceneEnabled(Level level)
     {
-        return IsSceneEnabled(level, global::Difficulty.Easy) ||
-            IsSceneEnabled(level, global::Difficulty.Normal) ||
-            IsSceneEnabled(level, global::Difficulty.Hard) ||
-            IsSceneEnabled(level, global::Difficulty.Chopin);
+        return IsSceneEnabled(level, Difficulty.Easy) ||
+            IsSceneEnabled(level, Difficulty.Normal) ||
+            IsSceneEnabled(level, Difficulty.Hard) ||
+            IsSceneEnabled(level, Difficulty.Chopin);
     }
 
     public bool IsSceneEnabled (Level scene, Difficulty difficulty)
@@ -1488,28 +1488,24 @@ public class ProgressManager : MonoBehaviour
         if(Scene.Instance == null || NoteEmitter.Instance == null)
             return;
         
-        AnimationState state;
-        
         float time = NoteEmitter.Instance.musicAudioSource.clip.length * 0.93f;
         NoteEmitter.Instance.musicAudioSource.time = time;
         
         Animation animation = Scene.Instance.animation;
-        foreach (AnimationState __state in animation)
+        foreach (AnimationState state in animation)
         {
-            if (__state.enabled)
+            if (state.enabled)
             {
-                state = __state;
                 state.time = time;
                 animation.Sample();
             }
         }
         
         animation = NoteEmitter.Instance.animation;
-        foreach (AnimationState __state in animation)
+        foreach (AnimationState state in animation)
         {
-            if (__state.enabled)
+            if (state.enabled)
             {
-                state = __state;
                 state.time = time;
                 animation.Sample();
             }

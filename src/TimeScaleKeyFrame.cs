@@ -32,7 +32,7 @@ public class TimeScaleKeyFrame : IAnimateKeyFrame {
             return false;
         }
 
-        Time.timeScale = easeFloatDelegate((float)elapsed, valueStart, delta, duration);
+        Time.timeScale = easeFloatDelegate(elapsed, valueStart, delta, duration);
         return true;
     }
 
