@@ -66,19 +66,19 @@ public class BaseMovieUI : MonoBehaviour {
         State = MovieUIState.Hidden;
         tintPropertyID = Shader.PropertyToID("_Color");
 
-        List<Material> l = new List<Material>();
+        List<Material> materials = new List<Material>();
         foreach(var ra in backgroundRenderers)
-            if (!l.Contains(ra.material))
-                l.Add(ra.material);
+            if (!materials.Contains(ra.material))
+                materials.Add(ra.material);
 
-        matUI = l.ToArray();
+        matUI = materials.ToArray();
 
-        l.Clear();
+        materials.Clear();
         foreach (var ra in fontRenderers)
-            if (!l.Contains(ra.material))
-                l.Add(ra.material);
+            if (!materials.Contains(ra.material))
+                materials.Add(ra.material);
 
-        matFont = l.ToArray();
+        matFont = materials.ToArray();
 
         SetParams(0);
     }

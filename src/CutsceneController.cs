@@ -107,20 +107,20 @@ public class CutsceneController : MonoBehaviour
             dict.Add(take.materials[i], newMat);
         }
 
-        Renderer[] rs = take.root.GetComponentsInChildren<Renderer>();
+        Renderer[] renderers = take.root.GetComponentsInChildren<Renderer>();
 
-        for (int i = 0; i < rs.Length; i++) {
-            Material[] tmp = rs[i].sharedMaterials;
+        for (int i = 0; i < renderers.Length; i++) {
+            Material[] rendererMaterials = renderers[i].sharedMaterials;
             
-            for (int j = 0; j < tmp.Length; j++) {
+            for (int j = 0; j < rendererMaterials.Length; j++) {
                 Material m = null;
-                if (dict.TryGetValue(tmp[j], out m))
-                    tmp[j] = m;
+                if (dict.TryGetValue(rendererMaterials[j], out m))
+                    rendererMaterials[j] = m;
                 else if (DebuggerLog.Cutscene)
-                    Debug.Log("Mat not found", rs[i]);
+                    Debug.Log("Mat not found", renderers[i]);
             }
 
-            rs[i].materials = tmp;
+            renderers[i].materials = rendererMaterials;
         }
 
         take.materials = mats.ToArray();

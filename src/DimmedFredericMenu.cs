@@ -98,8 +98,8 @@ public class DimmedFredericMenu : MonoBehaviour
 		float dimmedAlpha = Mathf.Lerp(dimmedColor.a, targetAlpha, Time.deltaTime * speed);
 		float normalAlpha = mode == Menu.DimMode.NotVisible ? dimmedAlpha : 1 - dimmedAlpha;
 		
-		bool prog1 = Mathf.Abs(dimmedAlpha - targetAlpha) < 0.01f;
-		if (prog1)
+		bool dimmedDone = Mathf.Abs(dimmedAlpha - targetAlpha) < 0.01f;
+		if (dimmedDone)
 		{
 			dimmedAlpha = targetAlpha;
 		}
@@ -110,8 +110,8 @@ public class DimmedFredericMenu : MonoBehaviour
 		Color normalColor = normalMat.GetColor(colorPropertyID);
 		float normalVisibility = Mathf.Lerp(normalColor.a, normalAlpha, Time.deltaTime * speed);
 		
-		bool prog2 = Mathf.Abs(normalVisibility - targetAlpha) < 0.01f;
-		if (prog2)
+		bool normalDone = Mathf.Abs(normalVisibility - targetAlpha) < 0.01f;
+		if (normalDone)
 		{
 			normalVisibility = targetAlpha;
 		}
@@ -126,7 +126,7 @@ public class DimmedFredericMenu : MonoBehaviour
 			rayMats[i].SetColor(colorPropertyID, normalColor);
 		}
 		
-		if (prog1 && prog2)
+		if (dimmedDone && normalDone)
 		{
 			working = false;
 		}

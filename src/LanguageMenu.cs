@@ -50,10 +50,10 @@ public class LanguageMenu : Menu
 	void SetCurrentFlag(){
 		
 		
-		int br=ProgressManager.Instance.LanguageID;
+		int languageId=ProgressManager.Instance.LanguageID;
 		
 		for(int i=0;i<flags.Length;i++){
-			flags[i].gameObject.SetActive(i==br);
+			flags[i].gameObject.SetActive(i==languageId);
 		}
 	
 	

@@ -173,8 +173,8 @@ public class MainMenu : Menu
             PlayMenu.SetActive(true);
             return;
         }
-        Menu differenceMenu = DifficultyMenu.GetComponent<Menu>();
-        differenceMenu.ParentMenu = gameObject;
+        Menu difficultyMenu = DifficultyMenu.GetComponent<Menu>();
+        difficultyMenu.ParentMenu = gameObject;
         DifficultyMenu.SetActive(true);
     }
 

@@ -111,10 +111,10 @@ public class MovieSlider : MonoBehaviour
 			lastDelta = delta;
 			if (Mathf.Abs(delta) > MOVE_THRESHOLD)
 			{
-				IButtonNotification not = broadcastCollider.GetUserData<IButtonNotification>();
-				if (not != null)
+				IButtonNotification notification = broadcastCollider.GetUserData<IButtonNotification>();
+				if (notification != null)
 				{
-					not.OnButtonMoved(delta);
+					notification.OnButtonMoved(delta);
 				}
 				moved = true;
 			}

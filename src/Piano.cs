@@ -263,12 +263,12 @@ public class Piano : MonoBehaviour
     {
         // The list needs at least keys.Length entries, and entry i goes to key i. The label is the
         // value cast to a char, so 97 gives "a", shown as "A".
-        List<int> listOfIndexes = ProgressManager.Instance.KeyCodes;
+        List<int> keyCodes = ProgressManager.Instance.KeyCodes;
 
         for (int i = 0; i < keys.Length; i++)
         {
-            keys[i].keyCode = (KeyCode)(listOfIndexes[i]);
-            keys[i].letter.Text = ((char)listOfIndexes[i]).ToString().ToUpper();
+            keys[i].keyCode = (KeyCode)(keyCodes[i]);
+            keys[i].letter.Text = ((char)keyCodes[i]).ToString().ToUpper();
         }
     }
 

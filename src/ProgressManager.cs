@@ -459,18 +459,18 @@ public class ProgressManager : MonoBehaviour
             Debug.Log(Application.loadedLevelName);
             Debug.Log(Instance.GetCurrentLevelString());
             Debug.Log("Total textures " + tex.Length);
-            float f = 0.0f;
+            float area = 0.0f;
             foreach (var o in tex)
             {
-                f += o.width * o.height;
+                area += o.width * o.height;
                 if (o.width > 128 && o.height > 128)
                 {
                     Debug.Log(o.name, o);
                 }
             }
-            f /= 1024.0f;
-            f /= 1024.0f;
-            Debug.Log("Field: " + f);
+            area /= 1024.0f;
+            area /= 1024.0f;
+            Debug.Log("Field: " + area);
         }
     }
 
@@ -1288,9 +1288,9 @@ public class ProgressManager : MonoBehaviour
         }
         if (Finished != null)
         {
-            var hlr = Finished;
+            var handler = Finished;
             Finished = null;
-            hlr.Invoke();
+            handler.Invoke();
         }
     }
 
@@ -1820,24 +1820,24 @@ public class ProgressManager : MonoBehaviour
         }
         set
         {
-            bool changes = true;
+            bool unchanged = true;
             if (keyCodes != null && value != null && keyCodes.Count == value.Count)
             {
                 for (int i = 0; i < keyCodes.Count; i++)
                 {
                     if (keyCodes[i] != value[i])
                     {
-                        changes = false;
+                        unchanged = false;
                         break;
                     }
                 }
             }
             else
             {
-                changes = false;
+                unchanged = false;
             }
 
-            if (!changes)
+            if (!unchanged)
             {
                 isDirty = true;
             }
