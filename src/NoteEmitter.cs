@@ -214,8 +214,6 @@ public class NoteEmitter : MonoBehaviour
 					normalBlackNotes[i].Use(releaseNotePathList[0]);
 					break;
 				}
-				else if (i == normalBlackNotes.Length - 1)
-					break;
 			}
 			break;
 		}
@@ -228,8 +226,6 @@ public class NoteEmitter : MonoBehaviour
 					normalWhiteNotes[i].Use(releaseNotePathList[0]);
 					break;
 				}
-				else if (i == normalWhiteNotes.Length - 1)
-					break;
 			}
 			break;
 		}
@@ -250,8 +246,6 @@ public class NoteEmitter : MonoBehaviour
 					longBlackNotes[i].Use(releaseNotePathList[0], lenght / 1000);
 					break;
 				}
-				else if (i == longBlackNotes.Length - 1)
-					break;
 			}
 			break;
 		}
@@ -264,8 +258,6 @@ public class NoteEmitter : MonoBehaviour
 					longWhiteNotes[i].Use(releaseNotePathList[0], lenght / 1000);
 					break;
 				}
-				else if (i == longWhiteNotes.Length - 1)
-					break;
 			}
 			break;
 		}
@@ -286,8 +278,6 @@ public class NoteEmitter : MonoBehaviour
 					slideBlackNote[i].Use(releaseNotePathList[0], (Enums.NoteSlideDirection)side);
 					break;
 				}
-				else if (i == slideBlackNote.Length - 1)
-					break;
 			}
 			break;
 		}
@@ -300,8 +290,6 @@ public class NoteEmitter : MonoBehaviour
 					slideWhiteNote[i].Use(releaseNotePathList[0], (Enums.NoteSlideDirection)side);
 					break;
 				}
-				else if (i == slideWhiteNote.Length - 1)
-					break;
 			}
 			break;
 		}
@@ -322,8 +310,6 @@ public class NoteEmitter : MonoBehaviour
 					comboBlackNotes[i].Use(releaseNotePathList[0], lenght / 1000);
 					break;
 				}
-				else if (i == comboBlackNotes.Length - 1)
-					break;
 			}
 			break;
 		}
@@ -336,8 +322,6 @@ public class NoteEmitter : MonoBehaviour
 					comboWhiteNotes[i].Use(releaseNotePathList[0], lenght / 1000);
 					break;
 				}
-				else if (i == comboWhiteNotes.Length - 1)
-					break;
 			}
 			break;
 		}
@@ -363,8 +347,6 @@ public class NoteEmitter : MonoBehaviour
 					doubleWhiteNotes[i].Use(releaseNotePathList[0]);
 					break;
 				}
-				else if (i == doubleWhiteNotes.Length - 1)
-					break;
 			}
 			break;
 		}
@@ -377,8 +359,6 @@ public class NoteEmitter : MonoBehaviour
 					doubleWhiteNotes[i].Use(releaseNotePathList[0]);
 					break;
 				}
-				else if (i == doubleWhiteNotes.Length - 1)
-					break;
 			}
 			break;
 		}
@@ -400,8 +380,6 @@ public class NoteEmitter : MonoBehaviour
 				bonusNotes[i].Use(lPosition, score);
 				break;
 			}
-			else if (i == bonusNotes.Length - 1)
-				return;
 		}
 		
 	}
