@@ -1,4 +1,4 @@
-// Job 12: the campaign's stages from the game intro through a won level to the next level's
+// The campaign's stages from the game intro through a won level to the next level's
 // intro; Poland leads to the boss and the boss to the credits; a lost level is played again.
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Job 16: developer mode (--imchopin): the debug keys in a level, the bot GUI and the scene tester.
+// Developer mode (--imchopin): the debug keys in a level, the bot GUI and the scene tester.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Job 17: the helpers do their work in the scenes that hold them (a desktop text's override, the
+// The helpers do their work in the scenes that hold them (a desktop text's override, the
 // figures' sound effects among them); the time scale easing and the smooth random values.
 using System.IO;
 using UnityEngine;

@@ -1,6 +1,6 @@
-// Job 13: in a level chosen in chapter select the player catches notes by their keys, the bot
+// In a level chosen in chapter select the player catches notes by their keys, the bot
 // that a developer turns on plays the rest, bonus notes are caught by their letter or a click, and at the end the statistics show, the result is stored, reported and
-// saved. Job 14: losing the focus pauses the level until the pause screen's resume button.
+// saved. Losing the focus pauses the level until the pause screen's resume button.
 using System.IO;
 using UnityEngine;
 using Xunit;

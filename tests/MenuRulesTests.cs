@@ -1,4 +1,4 @@
-// The rules the menu jobs rest on: unlocking by progress, key remapping, the language chosen at
+// The rules the menus rest on: unlocking by progress, key remapping, the language chosen at
 // start, the help graphic of the language and what finished levels report to the platform.
 using System;
 using System.Linq;

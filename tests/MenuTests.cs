@@ -1,4 +1,4 @@
-// Jobs 2 to 10: the menus, driven through the Player's menu scenes as a player drives them.
+// The menus, driven through the Player's menu scenes as a player drives them.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Job 11: a movie plays its takes with the movie UI, subtitles and Tab, then the next stage loads;
+// A movie plays its takes with the movie UI, subtitles and Tab, then the next stage loads;
 // the take blend and timing and the subtitle timing it rests on.
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Job 15: settings and results are written to the prefs file after a fade-out when something
+// Settings and results are written to the prefs file after a fade-out when something
 // changed, and read back at the next start; a version 2 file is imported, a broken one ignored.
 using System.IO;
 using UnityEngine;

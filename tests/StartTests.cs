@@ -1,4 +1,4 @@
-// Job 1: the preloader's logo and splash, then the main menu through the SceneLoader scene.
+// The preloader's logo and splash, then the main menu through the SceneLoader scene.
 using UnityEngine;
 using Xunit;
 
