@@ -43,17 +43,17 @@ public class AspectAlign : MonoBehaviour
 			float start = 4f/3;
 			float end = 16f/9;
 			
-			float camScale = cam.aspect;
+			float aspect = cam.aspect;
 			
-			camScale = camScale > end ? end : camScale;
+			aspect = aspect > end ? end : aspect;
 			
 			// Get ratio for 1.77 = 1.0, 1.333333 = 0
 
-			float lerp = (camScale - start) / (end - start); //We'll get 1 at 16:9
+			float lerp = (aspect - start) / (end - start); //We'll get 1 at 16:9
 			
-			Vector3 align = Vector3.Lerp(objectToAlign.localScale, maxScale, lerp);
+			Vector3 scale = Vector3.Lerp(objectToAlign.localScale, maxScale, lerp);
 			
-			objectToAlign.localScale = align;
+			objectToAlign.localScale = scale;
 		}
 		
 		if (screenEdgeAlign != AlignTypes.None)
@@ -66,33 +66,33 @@ public class AspectAlign : MonoBehaviour
 				return;
 			}
 			
-			Camera align = camObj.camera;
+			Camera cam = camObj.camera;
 			
-			float wSize2 = 2*align.orthographicSize;
-			float hSize2 = wSize2 * Mathf.Clamp(align.aspect, 0, 16f/9);
+			float height = 2*cam.orthographicSize;
+			float width = height * Mathf.Clamp(cam.aspect, 0, 16f/9);
 
 			// Should be negative
-			float xBound = -hSize2 / 2;
-			float xBound2 = hSize2 / 2;
+			float leftEdge = -width / 2;
+			float rightEdge = width / 2;
 			
 			// Needs to be done for the ORIGO align
-			wSize2 = 2*align.orthographicSize;
-			hSize2 = wSize2*(4.0f/3);
+			height = 2*cam.orthographicSize;
+			width = height*(4.0f/3);
 			
-			float m = hSize2 / 2;
+			float leftOffset = width / 2;
 			
-			float yBound = -hSize2 / 2;
+			float rightOffset = -width / 2;
 			
-			m += xBound;
-			yBound += xBound2;
+			leftOffset += leftEdge;
+			rightOffset += rightEdge;
 			
 			if(screenEdgeAlign == AlignTypes.LeftEdge)
 			{
-				objectToAlign.localPosition += new Vector3(m,0,0);
+				objectToAlign.localPosition += new Vector3(leftOffset,0,0);
 			}
 			else if(screenEdgeAlign == AlignTypes.RightEdge)
 			{
-				objectToAlign.localPosition += new Vector3(yBound,0,0);
+				objectToAlign.localPosition += new Vector3(rightOffset,0,0);
 			}
 		}
 	}
