@@ -173,10 +173,9 @@ public class CutsceneController : MonoBehaviour
         if (DebuggerLog.Cutscene) Debug.Log("Activate " + take);
         takes[take].root.SetActive(true);
         for (int i = 0; i < takes[take].materials.Length; i++) {
-            takes[take].materials[i].color = clr_white;
+            takes[take].materials[i].color = Color.white;
         }
     }
-    private Color clr_white = new Color(1f, 1f, 1f, 1f);
 
     private void Deactivate(int take)
     {
@@ -313,7 +312,7 @@ public class CutsceneController : MonoBehaviour
             Deactivate(currentTake);
             currentTake = nextTake;
             for (int i = 0; i < takes[currentTake].materials.Length; i++) {
-                takes[currentTake].materials[i].color = clr_white;
+                takes[currentTake].materials[i].color = Color.white;
             }
             
             globalTime += lastStateLen - TakeEventReceiver.BLEND_LENGTH;
