@@ -16,8 +16,8 @@ public class LevelData
 
 	public LevelData(GameBinaryReader reader)
 	{
-		int l = reader.ReadInt32();
-		results = new LevelResults[l];
+		int count = reader.ReadInt32();
+		results = new LevelResults[count];
 		for (int i = 0; i < results.Length; ++i)
 		{
 			results[i] = new LevelResults(reader);

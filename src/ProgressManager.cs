@@ -1684,15 +1684,15 @@ public class ProgressManager : MonoBehaviour
         string nextFloatStr = GUILayout.TextField (floatString, options);
         if (nextFloatStr != floatString)
         {
-            float new_t;
+            float newValue;
             if (float.TryParse (nextFloatStr,
                 NumberStyles.Float, 
                 CultureInfo.InvariantCulture, 
-                out new_t))
+                out newValue))
             {
-                val = new_t;				
+                val = newValue;				
                 hasChnaged = true;
-                floatString = new_t.ToString (CultureInfo.InvariantCulture);
+                floatString = newValue.ToString (CultureInfo.InvariantCulture);
             }
             else
             {

@@ -8,15 +8,15 @@ public class SmoothRandom
     private static FractalNoise s_Noise;
     public static Vector3 GetVector3(float speed)
     {
-        float num = Time.time * 0.01f * speed;
-        return new Vector3(Get().HybridMultifractal(num, 15.73f, 0.58f), Get().HybridMultifractal(num, 63.94f, 0.58f), Get().HybridMultifractal(num, 0.2f, 0.58f));
+        float time = Time.time * 0.01f * speed;
+        return new Vector3(Get().HybridMultifractal(time, 15.73f, 0.58f), Get().HybridMultifractal(time, 63.94f, 0.58f), Get().HybridMultifractal(time, 0.2f, 0.58f));
     }
     public static float Get(float speed)
     {
-        float num = Time.time * 0.01f * speed;
+        float time = Time.time * 0.01f * speed;
         // The extra 0.01 factor makes this value drift a hundred times slower than GetVector3 at
         // the same speed.
-        return Get().HybridMultifractal(num * 0.01f, 15.7f, 0.65f);
+        return Get().HybridMultifractal(time * 0.01f, 15.7f, 0.65f);
     }
     private static FractalNoise Get()
     {

@@ -123,7 +123,7 @@ public class Subtitles : MonoBehaviour
 	bool ParseStream(StreamReader reader)
 	{
 		string line = null;
-		int n = 0;
+		int lineNo = 0;
 		
 		int idx = 0;
 		List<Subtitle> tempSubs = new List<Subtitle>();
@@ -131,7 +131,7 @@ public class Subtitles : MonoBehaviour
 		
 		while((line = reader.ReadLine()) != null)
 		{
-			n++;
+			lineNo++;
 			if(string.IsNullOrEmpty(line))
 			{
 				//Shouldn't really happen..
@@ -141,7 +141,7 @@ public class Subtitles : MonoBehaviour
 			if(int.TryParse(line,out idx))
 			{
 				// New subtitle entry?
-				if(ParseOneSub(reader,idx,out tempSub,ref n))
+				if(ParseOneSub(reader,idx,out tempSub,ref lineNo))
 				{
 					tempSubs.Add(tempSub);
 				}

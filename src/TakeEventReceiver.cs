@@ -64,13 +64,13 @@ public class TakeEventReceiver : MonoBehaviour
 				float time = info.normalizedTime * info.length;
 				if(time > blendMargin)
 				{
-					float val = Mathf.Clamp01((time - blendMargin) / BLEND_LENGTH);
+					float blend = Mathf.Clamp01((time - blendMargin) / BLEND_LENGTH);
 					if(!blendSend)
 					{
 						ctrl.OnBeginBlend(this,length);
 						blendSend = true;
 					}
-					ctrl.OnUpdateBlend(this,val);
+					ctrl.OnUpdateBlend(this,blend);
 				}
 			}
 		}
